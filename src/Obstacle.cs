@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Plain roof object with default removal behavior.
+/// </summary>
+public class Obstacle : RoofObject
+{}
