@@ -1118,7 +1118,7 @@ public class Player : MonoBehaviour, ISubject
 	
 	private void DiedFromFallingDown()
 	{
-		if (Game.Instance.GameConstants.LorvoliaDidNotFixBrokenLali)
+		if (Game.Instance.GameConstants.ThomasDidNotFixBrokenLali)
 		{
 			m_IsDead = true;
 			return;

@@ -1,0 +1,7 @@
+/// <summary>
+/// The part of town the level pieces come from.
+/// </summary>
+public enum District
+{
+	Normal
+}

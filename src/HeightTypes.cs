@@ -1,0 +1,9 @@
+/// <summary>
+/// Roof height of a building front, lowest first.
+/// </summary>
+public enum HeightTypes
+{
+	Low,
+	Medium,
+	High
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marker for anything a subject can register.
+/// </summary>
+public interface IObserver
+{
+}

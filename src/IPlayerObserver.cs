@@ -1,0 +1,6 @@
+/// <summary>
+/// Marker for observers registered with the Player.
+/// </summary>
+public interface IPlayerObserver : IObserver
+{
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// The music tracks.
+/// </summary>
+public enum MusicTypes
+{
+	MenuMusic,
+	InGameMusic,
+	EndScreenMusic
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// The kinds of pickup.
+/// </summary>
+public enum PickupTypes
+{
+	Magnet,
+	LotteryTicket,
+	EnergyDrink,
+	FuckDaPolice,
+	Rupex,
+	PaperMoney
+}
