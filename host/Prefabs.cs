@@ -12,10 +12,11 @@ public static partial class GameWorld
 	// Roof patterns, all RoofLength long, one a line: "name difficulty: item; item; ...". An item is "what x lane"
 	// with lane 0..2: a roof object by prefab name (inside the ObjectGroup "Invert" or "Random" when written
 	// "Invert/Crate"), or "$Type+Type" for an ObjectSpawner drawing among those PickupTypes; "what*n" makes n of
-	// them 2 apart. Bonus patterns hold their pickups directly, as a swap to them runs no spawner.
+	// them 2 apart. Bonus patterns hold their pickups directly, as a swap to them runs no spawner. A plain obstacle
+	// (Crate, Barrier) stays solid and is hit on every frame of contact, so running into one gets the runner caught.
 	const string RoofPatterns = @"
-EasyA Easy: $Rupex*5 6 1; Crate 18 1; $Rupex*4 24 0; $Magnet+EnergyDrink+Rupex 34 2
-EasyB Easy: Crate 12 0; Crate 12 2; $Rupex*6 8 1; Cat 26 2; $Rupex*4 28 1
+EasyA Easy: $Rupex*5 6 1; Fence 18 1; $Rupex*4 24 0; $Magnet+EnergyDrink+Rupex 34 2
+EasyB Easy: Fence 12 0; Fence 12 2; $Rupex*6 8 1; Cat 26 2; $Rupex*4 28 1
 NormalA Normal: Fence 12 1; $Rupex*4 18 1; Gangster 26 0; Invert/Crate 30 0; Invert/Crate 30 1; $FuckDaPolice+LotteryTicket 36 2
 NormalB Normal: WaterTank 10 1; $Rupex*3 8 2; Barrier 22 0; Barrier 22 1; Random/Fence 30 0; $EnergyDrink+Rupex 34 1
 HardA Hard: Gate 6 1; $PaperMoney*4 12 1; Crate 20 0; Crate 20 2; Gate 32 1; $Rupex*2 36 1
@@ -111,8 +112,10 @@ Bonus: 0 0 n, 6 0 y, 6 -1 n";
 			gangster.VictorySound = Sound("Victory", 1);
 			Clips(gangster.gameObject, "", "Idle 1 loop,KO 1,Victory 1.5");
 		}
-		// The cat purrs (once) when the runner comes close; it has no collider.
+		// The cat's particles change when the runner comes close; it has no collider, and no sound: its Init never
+		// takes the AudioSource the sound would play through.
 		DecoratingParticleTriggeredByPlayerCloseseness cat = RoofObject<DecoratingParticleTriggeredByPlayerCloseseness>("Cat", Vector3.zero, Vector3.zero, Background, "Untagged");
+		cat.m_OnRemoveSoundClip = null;
 		cat.ClosesenessRequired = 2;
 		cat.StopStartParticles = true;
 		Node(cat.gameObject, "StartEffects", typeof(ParticleSystem));

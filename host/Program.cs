@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
@@ -65,42 +64,50 @@ public static class Commands
 				return true;
 			}
 		}
-		switch (words[0])
+		try
 		{
-			case "wait":
-				Frames((int)Math.Round(float.Parse(words[1]) / FrameTime));
-				break;
-			case "key":
-				EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
-				Frames(1);
-				break;
-			case "tap":
-				FingerGestures.FeedTap(ScreenCentre);
-				Frames(1);
-				break;
-			case "swipe":
-				FingerGestures.FeedSwipe((FingerGestures.SwipeDirection)Enum.Parse(typeof(FingerGestures.SwipeDirection), words[1], true), ScreenCentre);
-				Frames(1);
-				break;
-			case "click":
-				if (target.collider == null || !target.collider.enabled) output.WriteLine(words[1] + " cannot be clicked now");
-				UICamera.Click(target);
-				Frames(1);
-				break;
-			case "slide":
-				target.GetComponent<UISlider>().sliderValue = float.Parse(words[2]);
-				Frames(1);
-				break;
-			case "show":
-				Show(target, output);
-				break;
-			case "quit":
-				EngineHost.Quit();
-				PlayerPrefs.Save();
-				return false;
-			default:
-				output.WriteLine("unknown command " + words[0]);
-				break;
+			switch (words[0])
+			{
+				case "wait":
+					Frames((int)Math.Round(float.Parse(words[1], CultureInfo.InvariantCulture) / FrameTime));
+					break;
+				case "key":
+					EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+					Frames(1);
+					break;
+				case "tap":
+					FingerGestures.FeedTap(ScreenCentre);
+					Frames(1);
+					break;
+				case "swipe":
+					FingerGestures.FeedSwipe((FingerGestures.SwipeDirection)Enum.Parse(typeof(FingerGestures.SwipeDirection), words[1], true), ScreenCentre);
+					Frames(1);
+					break;
+				case "click":
+					if (target.collider == null || !target.collider.enabled) output.WriteLine(words[1] + " cannot be clicked now");
+					UICamera.Click(target);
+					Frames(1);
+					break;
+				case "slide":
+					target.GetComponent<UISlider>().sliderValue = float.Parse(words[2], CultureInfo.InvariantCulture);
+					Frames(1);
+					break;
+				case "show":
+					Show(target, output);
+					break;
+				case "quit":
+					EngineHost.Quit();
+					PlayerPrefs.Save();
+					return false;
+				default:
+					output.WriteLine("unknown command " + words[0]);
+					break;
+			}
+		}
+		catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is NullReferenceException)
+		{
+			// A mistyped command (the game's own exceptions never get here: the engine logs them).
+			output.WriteLine("cannot run \"" + line.Trim() + "\": " + e.Message);
 		}
 		// The game itself may have quit (the main menu's quit dialog).
 		return !EngineHost.s_QuitRequested;
@@ -126,29 +133,32 @@ public static class Commands
 		return t.parent == null || t.parent == top ? t.name : PathOf(t.parent, top) + "/" + t.name;
 	}
 
-	// Prints what the screen shows under target (everywhere when null): the visible labels without their colour
-	// codes, the slider values and the buttons that take a click, grouped by root object.
+	// Prints what the screen shows under target (everywhere when null), in hierarchy order under the name of each
+	// root: the visible labels without their colour codes, the slider values and the buttons that take a click.
 	static void Show(GameObject target, TextWriter output)
 	{
-		var lines = new List<KeyValuePair<Transform, string>>();
 		foreach (Transform t in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
 		{
-			if (target != null && t != target.transform && !PathOf(t, null).StartsWith(PathOf(target.transform, null) + "/")) continue;
-			UILabel label = t.GetComponent<UILabel>();
-			UISlider slider = t.GetComponent<UISlider>();
-			string shown = null;
-			if (label != null && label.enabled && label.alpha > 0 && label.text != "")
-				shown = ": " + Regex.Replace(label.text, @"\[([0-9a-fA-F]{6}|-)\]", "").Replace("\n", " ");
-			else if (slider != null)
-				shown = " = " + slider.sliderValue.ToString("0.00");
-			else if (t.GetComponent<UIButtonComponent>() != null && t.collider != null && t.collider.enabled)
-				shown = " [button]";
-			if (shown != null) lines.Add(new KeyValuePair<Transform, string>(t.root, PathOf(t, t.root) + shown));
+			if (target == null ? t.parent != null : t != target.transform) continue;
+			var lines = new List<string>();
+			Describe(t, lines);
+			if (lines.Count == 0) continue;
+			output.WriteLine(t.root.name);
+			foreach (string line in lines) output.WriteLine("  " + line);
 		}
-		foreach (var group in lines.GroupBy(l => l.Key))
-		{
-			output.WriteLine(group.Key.name);
-			foreach (var l in group) output.WriteLine("  " + l.Value);
-		}
+	}
+
+	static void Describe(Transform t, List<string> lines)
+	{
+		if (!t.gameObject.activeSelf) return;
+		UILabel label = t.GetComponent<UILabel>();
+		string path = PathOf(t, t.root);
+		if (label != null && label.enabled && label.alpha > 0 && label.text != "")
+			lines.Add(path + ": " + Regex.Replace(label.text, @"\[([0-9a-fA-F]{6}|-)\]", "").Replace("\n", " "));
+		if (t.GetComponent<UISlider>() != null)
+			lines.Add(path + " = " + t.GetComponent<UISlider>().sliderValue.ToString("0.00"));
+		if (t.GetComponent<UIButtonComponent>() != null && t.collider != null && t.collider.enabled)
+			lines.Add(path + " [button]");
+		foreach (Transform child in t) Describe(child, lines);
 	}
 }

@@ -184,7 +184,7 @@ public static partial class GameWorld
 	}
 
 	// An Animation with the clips of "name seconds[ loop],...", each name prefixed.
-	static Animation Clips(GameObject go, string prefix, string table)
+	static void Clips(GameObject go, string prefix, string table)
 	{
 		Animation animation = go.AddComponent<Animation>();
 		foreach (string entry in table.Split(','))
@@ -196,7 +196,6 @@ public static partial class GameWorld
 			clip.wrapMode = f.Length > 2 ? WrapMode.Loop : WrapMode.Once;
 			animation.AddClip(clip, clip.name);
 		}
-		return animation;
 	}
 
 	static float Number(string text)

@@ -1,4 +1,4 @@
-// Host side of the UnityEngine stand-in: object registry, scenes, prefabs and the frame loop that sends the script messages.
+// Stand-in for the Unity player itself (host side): object registry, scenes, prefabs, keys and the frame loop that sends the script messages.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,7 +16,7 @@ namespace UnityEngine
 		internal static List<string> s_PendingScenes = new List<string>();
 		internal static bool s_InFrame, s_QuitRequested;
 		static Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
-		static Dictionary<Tuple<Type, string>, MethodInfo> s_Methods = new Dictionary<Tuple<Type, string>, MethodInfo>();
+		static Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
 		static float s_FixedTime;
 
 		public static void Reset()
@@ -54,18 +54,19 @@ namespace UnityEngine
 			try
 			{
 				foreach (GameObject go in s_Objects.ToArray()) if (go.m_Transform.m_Parent == null) AwakeTree(go);
-				foreach (MonoBehaviour b in Scripts())
-					if (!b.m_Started && Runs(b)) { b.m_Started = true; Call(b, "Start", null); }
+				MonoBehaviour[] scripts = Scripts();
+				foreach (MonoBehaviour b in scripts)
+					if (!b.m_HadStart && Runs(b)) { b.m_HadStart = true; Call(b, "Start", null); }
 				float frameDelta = Time.deltaTime;
 				for (s_FixedTime += frameDelta; s_FixedTime >= Time.fixedDeltaTime; s_FixedTime -= Time.fixedDeltaTime)
 				{
 					Time.deltaTime = Time.fixedDeltaTime;
-					Send("FixedUpdate");
+					Send(scripts, "FixedUpdate");
 				}
 				Time.deltaTime = frameDelta;
-				Send("Update");
+				Send(scripts, "Update");
 				RunCoroutines(false);
-				Send("LateUpdate");
+				Send(scripts, "LateUpdate");
 				RunCoroutines(true);
 				foreach (Object o in s_DestroyQueue.ToArray()) Kill(o);
 				s_DestroyQueue.Clear();
@@ -85,23 +86,29 @@ namespace UnityEngine
 
 		public static void Quit()
 		{
-			foreach (MonoBehaviour b in Scripts()) if (b.m_Awoken) Call(b, "OnApplicationQuit", null);
+			Broadcast("OnApplicationQuit", null);
 			PlayerPrefs.Save();
 		}
 
-		internal static void Pause(bool paused) { foreach (MonoBehaviour b in Scripts()) if (b.m_Awoken) Call(b, "OnApplicationPause", paused); }
+		internal static void Pause(bool paused) { Broadcast("OnApplicationPause", paused); }
 
-		static IEnumerable<MonoBehaviour> Scripts()
+		static void Broadcast(string message, object arg)
 		{
-			return s_Objects.Where(go => go.IsLive && go.activeInHierarchy).SelectMany(go => go.m_Components.OfType<MonoBehaviour>()).ToArray();
+			foreach (MonoBehaviour b in Scripts()) if (b.m_HadAwake && b.gameObject.activeInHierarchy) Call(b, message, arg);
 		}
 
-		static bool Runs(MonoBehaviour b) { return b.enabled && b.m_Awoken && !b.m_Destroyed && b.gameObject.activeInHierarchy; }
-
-		static void Send(string message)
+		static MonoBehaviour[] Scripts()
 		{
-			foreach (MonoBehaviour b in Scripts())
-				if (Runs(b) && b.m_Started) Call(b, message, null);
+			return s_Objects.Where(go => go.IsLive).SelectMany(go => go.m_Components.OfType<MonoBehaviour>()).ToArray();
+		}
+
+		static bool Runs(MonoBehaviour b) { return b.enabled && b.m_HadAwake && !b.m_Destroyed && b.gameObject.activeInHierarchy; }
+
+		// scripts: the live ones at the frame start; objects made during the frame wait for the next one.
+		static void Send(MonoBehaviour[] scripts, string message)
+		{
+			foreach (MonoBehaviour b in scripts)
+				if (Runs(b) && b.m_HadStart) Call(b, message, null);
 		}
 
 		static void RunCoroutines(bool endOfFrame)
@@ -117,9 +124,12 @@ namespace UnityEngine
 		internal static void AwakeTree(GameObject go)
 		{
 			if (!s_InFrame || go.m_Destroyed || !go.activeInHierarchy || go.IsAsset) return;
-			foreach (MonoBehaviour b in go.m_Components.OfType<MonoBehaviour>().ToArray())
-				if (!b.m_Awoken) { b.m_Awoken = true; Call(b, "Awake", null); }
-			foreach (Transform child in go.transform.m_Children.ToArray()) AwakeTree(child.gameObject);
+			for (int i = 0; i < go.m_Components.Count; i++)
+			{
+				var b = go.m_Components[i] as MonoBehaviour;
+				if (b != null && !b.m_HadAwake) { b.m_HadAwake = true; Call(b, "Awake", null); }
+			}
+			for (int i = 0; i < go.m_Transform.m_Children.Count; i++) AwakeTree(go.m_Transform.m_Children[i].gameObject);
 		}
 
 		static void Kill(Object o)
@@ -137,7 +147,7 @@ namespace UnityEngine
 
 		internal static MethodInfo FindMethod(Type type, string name)
 		{
-			var key = Tuple.Create(type, name);
+			var key = (type, name);
 			MethodInfo m;
 			if (s_Methods.TryGetValue(key, out m)) return m;
 			for (Type t = type; m == null && t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
