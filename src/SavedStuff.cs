@@ -214,7 +214,7 @@ public class SavedStuff
 	{
 		Game.Instance.Player.SetActiveAvatar(m_SelectedAvatar.Get());
 		m_NumUnbailed = 0;
-		for(int i = 0; i < m_UnlockedCharacters.Count; i++)
+		for(int i = 1; i < m_UnlockedCharacters.Count; i++)
 		{
 			if(m_UnlockedCharacters[i].GetAsBool()) m_NumUnbailed++;
 		}
@@ -294,7 +294,7 @@ public class SavedStuff
 	{
 		get
 		{
-			return 9999888;
+			return m_AvailableRupex.Get();
 		}
 	}
 
