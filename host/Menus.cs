@@ -207,6 +207,9 @@ InformationPanel/OkButton b", "SmallRupex MediumRupex BigRupex StartCombo Keys")
 		});
 	}
 
+	// Where button colliders sit before the UI camera: lower right, away from the screen centre that `tap` touches.
+	static readonly Vector3 ButtonSpot = new Vector3(6, -3.5f, 0);
+
 	static void Widget(GameObject root, string line)
 	{
 		string[] parts = line.Trim().Split(new[] { " =" }, 2, StringSplitOptions.None);
@@ -216,7 +219,7 @@ InformationPanel/OkButton b", "SmallRupex MediumRupex BigRupex StartCombo Keys")
 		{
 			switch (flag)
 			{
-				case 'b': go.AddComponent<UIButtonComponent>(); go.AddComponent<BoxCollider>(); break;
+				case 'b': go.AddComponent<UIButtonComponent>(); go.AddComponent<BoxCollider>().center = ButtonSpot; break;
 				case 'c': go.GetComponent<BoxCollider>().enabled = false; break;
 				case 'l': go.AddComponent<UILabel>(); break;
 				case 's': go.AddComponent<UISprite>(); break;

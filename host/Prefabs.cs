@@ -12,11 +12,11 @@ public static partial class GameWorld
 	// Roof patterns, all RoofLength long, one a line: "name difficulty: item; item; ...". An item is "what x lane"
 	// with lane 0..2: a roof object by prefab name (inside the ObjectGroup "Invert" or "Random" when written
 	// "Invert/Crate"), or "$Type+Type" for an ObjectSpawner drawing among those PickupTypes; "what*n" makes n of
-	// them 2 apart. Bonus patterns hold their pickups directly, as a swap to them runs no spawner. A plain obstacle
-	// (Crate, Barrier) stays solid and is hit on every frame of contact, so running into one gets the runner caught.
+	// them 2 apart; pickups and spawners stand 1 above the roof. Bonus patterns hold their pickups directly, as a swap
+	// to them runs no spawner.
 	const string RoofPatterns = @"
 EasyA Easy: $Rupex*5 6 1; Fence 18 1; $Rupex*4 24 0; $Magnet+EnergyDrink+Rupex 34 2
-EasyB Easy: Fence 12 0; Fence 12 2; $Rupex*6 8 1; Cat 26 2; $Rupex*4 28 1
+EasyB Easy: Fence 12 0; Fence 12 2; $Rupex*6 8 1; Cat 26 2; $Rupex*4 28 1; Wall 34 0
 NormalA Normal: Fence 12 1; $Rupex*4 18 1; Gangster 26 0; Invert/Crate 30 0; Invert/Crate 30 1; $FuckDaPolice+LotteryTicket 36 2
 NormalB Normal: WaterTank 10 1; $Rupex*3 8 2; Barrier 22 0; Barrier 22 1; Random/Fence 30 0; $EnergyDrink+Rupex 34 1
 HardA Hard: Gate 6 1; $PaperMoney*4 12 1; Crate 20 0; Crate 20 2; Gate 32 1; $Rupex*2 36 1
@@ -91,8 +91,10 @@ Bonus: 0 0 n, 6 0 y, 6 -1 n";
 	static void RegisterRoofObjects()
 	{
 		GameObject splinters = Particle("Splinters"), water = Particle("WaterExplode"), sparkle = Particle("Sparkle");
-		RoofObject<Obstacle>("Crate", new Vector3(-0.75f, 0, -1), new Vector3(0.75f, 1, 1), Obstacles, "Obstacle");
-		RoofObject<Obstacle>("Barrier", new Vector3(-0.5f, 1, -1.4f), new Vector3(0.5f, 3, 1.4f), Obstacles, "Obstacle");
+		// Every obstacle the runner can survive is a DashableObstacle: a hit breaks it (DashTrough turns its collider
+		// off), so it counts once. Nothing turns off a collider tagged "Obstacle": it is hit on every frame of contact.
+		RoofObject<DashableObstacle>("Crate", new Vector3(-0.75f, 0, -1), new Vector3(0.75f, 1, 1), Smashable, "DashableObstacle");
+		RoofObject<DashableObstacle>("Barrier", new Vector3(-0.5f, 1, -1.4f), new Vector3(0.5f, 3, 1.4f), Smashable, "DashableObstacle");
 		DashableObstacle fence = RoofObject<DashableObstacle>("Fence", new Vector3(-0.25f, 0, -1.4f), new Vector3(0.25f, 2.5f, 1.4f), Smashable, "DashableObstacle");
 		fence.m_OnRemoveParticle = splinters;
 		// The water tank can be stood on until it bursts; its broken mesh then fades and sinks.
@@ -105,6 +107,8 @@ Bonus: 0 0 n, 6 0 y, 6 -1 n";
 		DashableObstacle gate = RoofObject<DashableObstacle>("Gate", new Vector3(-0.25f, 0, -4.5f), new Vector3(0.25f, 3, 4.5f), Smashable, "DashableObstacle");
 		gate.GateToRoom = gate.OnlyDashable = true;
 		gate.BelongingToTrack = false;
+		// A block filling one lane, a roof step high: running into it is a crash, strafing into it knocks the runner back.
+		RoofObject<Obstacle>("Wall", new Vector3(-4, 0, -1.4f), new Vector3(4, 3, 1.4f), Ground, "Platform");
 		foreach (string name in new[] { "Gangster", "ShieldGangster" })
 		{
 			Gangster gangster = RoofObject<Gangster>(name, new Vector3(-0.4f, 0, -0.6f), new Vector3(0.4f, 2, 0.6f), Smashable, "Gangstah");
@@ -121,18 +125,18 @@ Bonus: 0 0 n, 6 0 y, 6 -1 n";
 		Node(cat.gameObject, "StartEffects", typeof(ParticleSystem));
 		Node(cat.gameObject, "TriggeredEffects", typeof(ParticleSystem));
 
-		// Pickups at GameConstants' paths, their collider at face height.
+		// Pickups at GameConstants' paths, collider and spinning part on the root (Pickup.Restart puts "ToRotate" there,
+		// a magnet pulls the root to 1 above the runner's feet); patterns place them at that height.
 		GameConstants paths = new GameConstants();
 		string[] pickupPaths = { paths.MagnetPrefabPath, paths.BonusModePrefabPath, paths.EnergyDrinkPrefabPath, paths.FuckDaPolicePrefab, paths.RupexPrefabPath, paths.PaperMoneyPrefabPath };
 		Type[] pickupTypes = { typeof(Magnet), typeof(BonusPowerup), typeof(EnergyDrink), typeof(RemoveDangerTimePowerup), typeof(Rupex), typeof(Rupex) };
 		for (int i = 0; i < pickupPaths.Length; i++)
 		{
 			GameObject go = Prefab(pickupPaths[i], pickupTypes[i], typeof(AudioSource));
-			SphereCollider sphere = go.AddComponent<SphereCollider>();
-			sphere.center = new Vector3(0, 1.2f, 0);
+			go.AddComponent<SphereCollider>();
 			go.layer = Pickups;
 			go.tag = "Pickup";
-			At(Node(go, "ToRotate", typeof(MeshRenderer)), 0, 1.2f, 0);
+			Node(go, "ToRotate", typeof(MeshRenderer));
 			Pickup pickup = go.GetComponent<Pickup>();
 			pickup.NumToPool = 60;
 			pickup.m_OnRemoveParticle = sparkle;
@@ -162,7 +166,7 @@ Bonus: 0 0 n, 6 0 y, 6 -1 n";
 		string[] what = f[0].Split('*');
 		for (int i = 0; i < (what.Length > 1 ? int.Parse(what[1]) : 1); i++)
 		{
-			Vector3 at = new Vector3(Number(f[1]) + 2 * i, 0, 3 * int.Parse(f[2]) - 3);
+			Vector3 at = new Vector3(Number(f[1]) + 2 * i, 1, 3 * int.Parse(f[2]) - 3);
 			if (what[0].StartsWith("$"))
 			{
 				ObjectSpawner spawner = At(Child(pattern, "Spawner"), at.x, at.y, at.z).AddComponent<ObjectSpawner>();
@@ -184,6 +188,7 @@ Bonus: 0 0 n, 6 0 y, 6 -1 n";
 				}
 			}
 			// Stands in for the prefab at resourcesPath; pooled copies take its place (the pool key is its name).
+			if (((GameObject)Resources.Load("Prefabs/RoofObjects/" + name)).GetComponent<Pickup>() == null) at.y = 0;
 			At(Child(parent, name), at.x, at.y, at.z).AddComponent<NestedPrefabMonoBehaviour>().resourcesPath = "Prefabs/RoofObjects/" + name;
 		}
 	}

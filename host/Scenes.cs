@@ -11,8 +11,8 @@ using UnityEngine;
 public static partial class GameWorld
 {
 	// Layers behind the LayerMask fields (the code looks up no layer names). Smashable objects are those a pile
-	// drive breaks; plain obstacles sit on their own layer so a pile drive next to them does not count as a hit.
-	const int Ground = 8, Smashable = 9, Obstacles = 10, Pickups = 11, Falldown = 12, Background = 13, Ngui = 16;
+	// drive breaks.
+	const int Ground = 8, Smashable = 9, Pickups = 11, Falldown = 12, Background = 13, Ngui = 16;
 	const float RoofTop = 17.5f;
 
 	/// <summary>
@@ -31,8 +31,8 @@ public static partial class GameWorld
 		game.AddComponent<Game>().GameConstants = new GameConstants();
 		CollisionHandler collisions = game.AddComponent<CollisionHandler>();
 		collisions.m_GroundLayerMask = collisions.m_PiledrivableGround = 1 << Ground;
-		collisions.m_GroundAndRoofObjectsLayerMask = 1 << Ground | 1 << Smashable | 1 << Obstacles;
-		collisions.m_RoofObjects = 1 << Smashable | 1 << Obstacles;
+		collisions.m_GroundAndRoofObjectsLayerMask = 1 << Ground | 1 << Smashable;
+		collisions.m_RoofObjects = 1 << Smashable;
 		collisions.m_OnlyRoofObstacleMask = 1 << Smashable;
 		collisions.m_OnlyRoofPickupsMask = 1 << Pickups;
 		collisions.m_FalldownMask = 1 << Falldown;
@@ -49,7 +49,7 @@ public static partial class GameWorld
 		// Tutorial nodes are named after their Tutorials step; each step has something to try it on.
 		GameObject tutorial = Node(game, "TutorialPiece", typeof(TutorialLevelPiece));
 		Roof(Node(tutorial, "Roof"), 300, RoofTop);
-		foreach (string step in "Introduction 60,Strafe 90,Jump 115,Slide 140,Dash 165,PileDrive1 190,PileDrive2 193,DoubleJump1 220,DoubleJump2 223,Kite 226,EndOfTutorial 270".Split(','))
+		foreach (string step in "Introduction 60,Strafe 90,Jump 115,Slide 140,Dash 165,PileDrive1 235,PileDrive2 238,DoubleJump1 250,DoubleJump2 253,Kite 256,EndOfTutorial 290".Split(','))
 			At(Node(tutorial, step.Split(' ')[0]), Number(step.Split(' ')[1]), RoofTop, 0);
 		foreach (string obstacle in "Crate 125,Barrier 150,Fence 175".Split(','))
 			for (int lane = 0; lane < 3; lane++)
@@ -85,7 +85,8 @@ public static partial class GameWorld
 		camera.AddComponent<Camera>();
 		camera.AddComponent<MainCameraBehaviour>();
 		Node(camera, "Flasher", typeof(MeshRenderer));
-		GameObject uiCamera = new GameObject("UICamera");
+		// The UI camera stands in front of the menus (at the origin), so its rays reach the button colliders.
+		GameObject uiCamera = At(new GameObject("UICamera"), 0, 0, -10);
 		uiCamera.layer = Ngui;
 		uiCamera.AddComponent<Camera>().orthographic = true;
 		uiCamera.AddComponent<UICamera>();

@@ -122,7 +122,7 @@ public class MainCameraBehaviour : MonoBehaviour
 			transform.position -= m_Shake;
 			m_Shake = Random.insideUnitSphere * shake_intensity;
 			transform.position += m_Shake;
-			transform.rotation.Set(originRotation.x + Random.Range(-shake_intensity, shake_intensity) * Time.deltaTime,
+			transform.rotation = new Quaternion(originRotation.x + Random.Range(-shake_intensity, shake_intensity) * Time.deltaTime,
 									originRotation.y + Random.Range(-shake_intensity, shake_intensity) * Time.deltaTime,
 									originRotation.z + Random.Range(-shake_intensity, shake_intensity) * Time.deltaTime,
 									originRotation.w + Random.Range(-shake_intensity, shake_intensity) * Time.deltaTime);

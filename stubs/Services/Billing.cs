@@ -8,7 +8,7 @@ namespace Services
 	public static class Billing
 	{
 		/// <summary>Tests only: while true, purchases come back paid. Nothing in src or host sets it.</summary>
-		public static bool Approve;
+		internal static bool Approve;
 
 		public static bool Supported = true;
 
