@@ -28,7 +28,8 @@ public static partial class GameWorld
 	static void BuildMainScene()
 	{
 		GameObject game = new GameObject("Game");
-		game.AddComponent<Game>().GameConstants = new GameConstants();
+		// Inspector value: a magnet pulls pickups in at MagnetPower, which must outrun the scrolling roof (15..30 u/s).
+		game.AddComponent<Game>().GameConstants = new GameConstants { MagnetPower = 40 };
 		CollisionHandler collisions = game.AddComponent<CollisionHandler>();
 		collisions.m_GroundLayerMask = collisions.m_PiledrivableGround = 1 << Ground;
 		collisions.m_GroundAndRoofObjectsLayerMask = 1 << Ground | 1 << Smashable;

@@ -154,7 +154,7 @@ public class Achievement : IAchievementPlayerObserver, IObserver
 	
 	public bool FullyCompleted
 	{
-		get { return this.m_AchievementGoal.GoalValue >= this.m_AchievementGoal.MaxGoalValue; }
+		get { return this.m_AchievementGoal.GetGoalForStep( this.GetCurrentStep() ) > this.m_AchievementGoal.MaxGoalValue; }
 	}
 	
 	public int CurrentValue

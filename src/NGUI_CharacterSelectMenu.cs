@@ -254,9 +254,9 @@ public class NGUI_CharacterSelectMenu : MonoBehaviour
                 barTween.Play(false);
             }
 
-            // Bail needs both the met criteria and enough money, compared against the animated
-            // counter value.
-            bool canBailOut = m_CriteriasMet[index].GetAsBool() && (bailPrice <= m_CurrentMoney);
+            // Bail needs both the met criteria and enough money, compared against the balance the
+            // counter moves to.
+            bool canBailOut = m_CriteriasMet[index].GetAsBool() && (bailPrice <= m_GoalMoney);
 
             m_BailOutButton.gameObject.SetActive(canBailOut);
             if (canBailOut)

@@ -72,7 +72,7 @@ public class NGUI_EndScreen : MonoBehaviour, IGUIAchievementObserver, IGUIObject
 
 	void IGUIAchievementObserver.SetCompletedAchievement(IList<AchievementHandler.GUIAchievementData> a_CurrentAchievements)
 	{
-		m_CurrentAchievements = a_CurrentAchievements;
+		if (!gameObject.activeSelf) m_CurrentAchievements = a_CurrentAchievements;
 	}
 
 	private void Awake()

@@ -585,7 +585,7 @@ public class Player : MonoBehaviour, ISubject
 			m_CurrentSpeed = Mathf.MoveTowards(
 				m_CurrentSpeed, 
 				m_TargetSpeed, 
-				Game.Instance.GameConstants.PlayerAcceleration * (IsTumbling () ? 0.3f : 1.0f) + (IsOrJustWasDashing () ? 100.0f : 0.0f) * Time.fixedDeltaTime);	
+				(Game.Instance.GameConstants.PlayerAcceleration * (IsTumbling () ? 0.3f : 1.0f) + (IsOrJustWasDashing () ? 100.0f : 0.0f)) * Time.fixedDeltaTime);	
 					
 		}
 		else

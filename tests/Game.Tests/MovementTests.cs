@@ -1,58 +1,154 @@
-using System;
-using System.Reflection;
+using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
+/// <summary>
+/// Lane changes, jump / double jump / kite, slide and pile drive, dash: played with the host's gestures and keys on
+/// the Easy roofs (a fence in each outer lane, a wall in lane 0 behind them).
+/// </summary>
 public class MovementTests
 {
-	readonly ITestOutputHelper m_Out;
-	public MovementTests(ITestOutputHelper o) { m_Out = o; }
+	const string Frame = "wait 0.0333";
 
-	static object F(object o, string name) { return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o); }
+	static TestGame Run()
+	{
+		var game = new TestGame();
+		game.Do("click RunButton");
+		Assert.True(game.WaitUntil(() => !game.Player.IsWaitingToStart() && game.Game.GetTutorialType() == Tutorials.Nothing, 6));
+		return game;
+	}
 
-	string State(TestGame g)
+	// The nearest roof object of that prefab still ahead of the runner's face in lane z.
+	static RoofObject Ahead(string name, float z)
 	{
-		Player p = g.Player;
-		return string.Format("pos={0} track={1} grounded={2} kite={3} speed={4:0.0} gs={5:0.0} yvel={6:0.0} energy={7:0.0} dash={8:0.00} slide={9:0.00} danger={10:0.0} pd={11} anim={12} dying={13} del={14} dist={15:0.0} below={16}",
-			p.GetPosition(), F(p, "m_CurrentTrack"), p.IsGrounded(), F(p, "m_IsUsingKite"), p.GetSpeed(), g.Game.CurrentSpeed, F(p, "m_YVel"), F(p, "m_Energy"), F(p, "m_DashTime"), F(p, "m_SlideTime"), p.DangerTime, p.PileDrived(), Anim(p), p.IsDying(), F(p,"m_WhenToRestartDelegate") == null ? "" : ((Delegate)F(p,"m_WhenToRestartDelegate")).Method.Name, p.GetDistanceTravelled(), Below(p));
+		return Object.FindObjectsOfType(typeof(RoofObject)).Cast<RoofObject>()
+			.Where(o => o.name.StartsWith(name) && o.gameObject.activeInHierarchy && o.transform.position.z == z && o.transform.position.x > 8)
+			.OrderBy(o => o.transform.position.x).First();
 	}
-	static string Below(Player p)
+
+	static bool KiteShown(TestGame game)
 	{
-		string s = "";
-		for (int dx = -2; dx <= 10; dx += 2)
-		{
-			RaycastHit h;
-			s += Physics.Raycast(new Ray(p.GetPosition() + new Vector3(dx, 30, 0), Vector3.down), out h, 100, 1 << 8) ? h.point.y.ToString("0.#") + "/" : "-/";
-		}
-		return s;
-	}
-	static string Anim(Player p)
-	{
-		GameObject v = (GameObject)F(p, "m_VisualRep");
-		string s = "";
-		foreach (string n in new[] { "Run", "JumpStill", "KiteUp", "KiteFloat", "KiteDown", "Sliding", "ThreePointLanding", "GroundDash", "DashUp", "KiteDash", "Tumbling", "StrafeLeft", "StrafeRight" })
-			if (v.animation.IsPlaying("CH_" + p.ActiveAvatar.AvatarType + "=" + n)) s += n + ",";
-		return s;
+		Transform kite = Helper.FindChildTransformIncludeInactive(game.Player.gameObject, "Kite(Clone)");
+		return kite != null && kite.gameObject.activeInHierarchy;
 	}
 
 	[Fact]
-	public void Explore()
+	public void Lanes_change_both_ways_and_a_wall_knocks_back()
 	{
-		using (var g = new TestGame())
+		using (var game = Run())
 		{
-			g.Do("click RunButton", "wait 3");
-			m_Out.WriteLine(State(g));
-			foreach (string c0 in Environment.GetEnvironmentVariable("G2CMDS").Split(';'))
-			for (int r = 0; r < (c0.StartsWith("*") ? int.Parse(c0.Substring(1, c0.IndexOf(' ') - 1)) : 1); r++)
-			{
-				string c = c0.StartsWith("*") ? c0.Substring(c0.IndexOf(' ') + 1) : c0;
-				if (c == "filter") { RaycastHit h; Ray ray = UICamera.FindCameraForLayer(16).camera.ScreenPointToRay(new Vector2(Screen.width / 2, Screen.height / 2)); m_Out.WriteLine("  filter " + Physics.Raycast(ray, out h, Mathf.Infinity, 1 << 16) + " " + (h.collider == null ? "" : h.collider.name + " " + h.collider.gameObject.activeInHierarchy)); continue; }
-				if (c == "objs") { foreach (RoofObject o in UnityEngine.Object.FindObjectsOfType(typeof(RoofObject))) if (o.gameObject.activeInHierarchy && o.transform.position.x < 120) m_Out.WriteLine("  obj " + o.name + " " + o.transform.position + " col=" + (o.collider != null && o.collider.enabled)); continue; }
-				m_Out.WriteLine("> " + c + "  -> " + g.Do(c).Trim());
-				m_Out.WriteLine(State(g));
-			}
-			m_Out.WriteLine("ERR: " + g.Errors); if (Environment.GetEnvironmentVariable("G2LOG") != null) m_Out.WriteLine(g.Log);
+			Player p = game.Player;
+			game.Do("swipe left", "wait 0.2", "swipe left", "wait 0.2");
+			Assert.Equal(3f, p.GetPosition().z);
+			game.Do("key RightArrow", "wait 0.2");
+			Assert.Equal(0f, p.GetPosition().z);
+			game.Do("swipe right", "wait 0.2", "swipe right", "wait 0.2");
+			Assert.Equal(-3f, p.GetPosition().z);
+			game.Do("key LeftArrow", "wait 0.2");
+			Assert.Equal(0f, p.GetPosition().z);
+
+			RoofObject wall = Ahead("Wall", -3);
+			Assert.True(game.WaitUntil(() => wall.transform.position.x < 11, 4));
+			game.Do("swipe right");
+			Assert.True(game.WaitUntil(() => p.DangerTime > 0, 0.2f));
+			// A hit slows the runner, and tumbling keeps him slow for more than one physics step.
+			game.Do(Frame);
+			Assert.True(p.GetSpeed() < game.Game.CurrentSpeed, "speed " + p.GetSpeed());
+			game.Do("wait 0.2");
+			Assert.Equal(0f, p.GetPosition().z);
+			Assert.False(p.IsDying());
+			Assert.Equal("", game.Errors);
+		}
+	}
+
+	[Fact]
+	public void Jump_twice_then_kite_until_landing_or_dive()
+	{
+		using (var game = Run())
+		{
+			Player p = game.Player;
+			game.Do("swipe up", "wait 0.1");
+			Assert.False(p.IsGrounded());
+			game.Do("swipe up", "wait 0.1");
+			Assert.False(KiteShown(game));
+			float y = p.GetPosition().y;
+			game.Do("swipe up", Frame);
+			Assert.True(KiteShown(game));
+			Assert.True(p.GetPosition().y > y);
+			Assert.True(game.WaitUntil(() => p.IsGrounded(), 4));
+			Assert.False(KiteShown(game));
+
+			// Diving out of the kite only closes it, at no cost.
+			game.Do("swipe up", "wait 0.1", "swipe up", "wait 0.1", "swipe up", "wait 0.3", "swipe down");
+			Assert.False(KiteShown(game));
+			Assert.False(p.PileDrived());
+			Assert.True(game.WaitUntil(() => p.IsGrounded(), 2));
+			Assert.False(p.IsDying());
+			Assert.Equal("", game.Errors);
+		}
+	}
+
+	[Fact]
+	public void Slide_then_pile_drive_smashes_a_fence()
+	{
+		using (var game = Run())
+		{
+			Player p = game.Player;
+			game.Do("key DownArrow");
+			Assert.True(p.IsSliding());
+			game.Do("swipe left");
+			RoofObject fence = Ahead("Fence", 3);
+			Assert.True(game.WaitUntil(() => fence.transform.position.x < 16.5f, 4));
+			// Too close to the roof: the dive is refused.
+			game.Do("swipe up", "swipe down");
+			Assert.False(p.PileDrived());
+			Assert.False(p.IsSliding());
+			game.Do("wait 0.35", "swipe down");
+			Assert.True(p.PileDrived());
+			Assert.True(game.WaitUntil(() => p.IsGrounded(), 1));
+			Assert.False(fence.collider.enabled);
+			Assert.Equal(0f, p.DangerTime);
+			Assert.Contains("ComboCounter: 2", game.Do("show ComboPanel"));
+			Assert.Equal("", game.Errors);
+		}
+	}
+
+	[Fact]
+	public void Dash_by_taps_button_and_space_breaks_fences_and_shortens_a_chase()
+	{
+		using (var game = Run())
+		{
+			Player p = game.Player;
+			game.Do("swipe left");
+			RoofObject fence = Ahead("Fence", 3);
+			Assert.True(game.WaitUntil(() => fence.transform.position.x < 13, 4));
+			game.Do("tap", "tap");
+			Assert.True(p.IsDashing());
+			Assert.True(game.WaitUntil(() => !fence.collider.enabled, 0.3f));
+			Assert.Equal(0f, p.DangerTime);
+			game.Do("swipe up");
+			Assert.False(p.IsDashing());
+			Assert.True(game.WaitUntil(() => p.IsGrounded(), 1.5f));
+
+			p.HitObstacle();
+			float danger = p.DangerTime;
+			game.Do("click DashButton");
+			Assert.True(p.IsDashing());
+			Assert.InRange(danger - p.DangerTime, 3f, 3.1f);
+			game.Do("wait 0.1");
+			Assert.True(p.GetSpeed() > 2 * game.Game.CurrentSpeed);
+			game.Do("swipe up");
+			Assert.Contains("EnergyBar = 0.20", game.Do("show EnergyPanel"));
+			// Out of energy: the button takes no click, and space is refused.
+			Assert.Contains("cannot be clicked now", game.Do("click DashButton"));
+			game.Do("key Space");
+			Assert.False(p.IsDashing());
+			Assert.Contains("EnergyBar = 0.20", game.Do("show EnergyPanel"));
+
+			// Dashes that use up the danger time end the chase (the police are removed: not below 0).
+			while (p.DangerTime > 0) p.ReduceDangerTimeBasedOnUpgrade();
+			Assert.Equal(0f, p.DangerTime);
+			Assert.Equal("", game.Errors);
 		}
 	}
 }

@@ -32,8 +32,12 @@ public class PickupObstacleTests
 		File.Copy("/tmp/g3-done/playerprefs.txt", "/tmp/g3-p2/playerprefs.txt");
 		using (var game = new TestGame(true, "/tmp/g3-p2"))
 		{
-			UnityEngine.Random.seed = 1;
-			game.Do("wait 1");
+			EngineHost.Reset();
+			typeof(TestGame).GetMethod("ResetStatics", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+			PlayerPrefs.Folder = "/tmp/g3-p2";
+			UnityEngine.Random.seed = int.Parse(Environment.GetEnvironmentVariable("G3SEED") ?? "1");
+			GameWorld.Build();
+			game.Do("wait 2");
 			float t = 0; string last = "";
 			foreach (string cmd in File.ReadAllLines("/tmp/g3-script.txt"))
 			{
@@ -50,6 +54,7 @@ public class PickupObstacleTests
 					}
 				}
 				else if (cmd == "dump") log += Dump() + "\n";
+				else if (cmd == "ground") { string g = ""; for (int x = 9; x < 200; x += 2) { RaycastHit h; g += x + ":" + (Physics.Raycast(new Ray(new Vector3(x, 60, 0), Vector3.down), out h, 100, 1 << 8) ? h.point.y.ToString("0.#") : "-") + " "; } log += g + "\n"; }
 				else if (cmd == "pick") { foreach (Pickup k in UnityEngine.Object.FindObjectsOfType(typeof(Pickup)).Cast<Pickup>().Where(k => k.gameObject.activeInHierarchy && Math.Abs(k.transform.position.x - 9) < 8)) log += "  pk " + k.name + " " + k.transform.position + " mag=" + (F(k, "magnet") != null) + " attr=" + k.AttractedByMagnet + " col=" + k.collider.enabled + " " + ((SphereCollider)k.collider).radius + "\n"; }
 				else { log += cmd + ": " + game.Do(cmd).Replace("\n", " | ") + "\n"; t += 1 / 30f; }
 			}
