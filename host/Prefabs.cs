@@ -103,8 +103,9 @@ Bonus: 0 0 n, 6 0 y, 6 -1 n";
 		tank.IsFadedOut = true;
 		Node(tank.gameObject, "DestroyedMeshRenderer", typeof(MeshRenderer)).GetComponent<MeshRenderer>().enabled = false;
 		Box(Node(tank.gameObject, "SpecialGroundBox"), new Vector3(-1, 1.9f, -1.4f), new Vector3(1, 2, 1.4f), Ground, "Untagged");
-		// A gate across all lanes: dashing through it enters a room, the next one leaves it.
-		DashableObstacle gate = RoofObject<DashableObstacle>("Gate", new Vector3(-0.25f, 0, -4.5f), new Vector3(0.25f, 3, 4.5f), Smashable, "DashableObstacle");
+		// A gate across all lanes, in a wall too high to jump over: dashing through it enters a room, the next one
+		// leaves it.
+		DashableObstacle gate = RoofObject<DashableObstacle>("Gate", new Vector3(-0.25f, 0, -4.5f), new Vector3(0.25f, 20, 4.5f), Smashable, "DashableObstacle");
 		gate.GateToRoom = gate.OnlyDashable = true;
 		gate.BelongingToTrack = false;
 		// A block filling one lane, a roof step high: running into it is a crash, strafing into it knocks the runner back.
@@ -116,13 +117,11 @@ Bonus: 0 0 n, 6 0 y, 6 -1 n";
 			gangster.VictorySound = Sound("Victory", 1);
 			Clips(gangster.gameObject, "", "Idle 1 loop,KO 1,Victory 1.5");
 		}
-		// The cat's particles change when the runner comes close; it has no collider, and no sound: its Init never
-		// takes the AudioSource the sound would play through.
+		// The cat (no collider) purrs and changes its looping particles when the runner comes close.
 		DecoratingParticleTriggeredByPlayerCloseseness cat = RoofObject<DecoratingParticleTriggeredByPlayerCloseseness>("Cat", Vector3.zero, Vector3.zero, Background, "Untagged");
-		cat.m_OnRemoveSoundClip = null;
 		cat.ClosesenessRequired = 2;
 		cat.StopStartParticles = true;
-		Node(cat.gameObject, "StartEffects", typeof(ParticleSystem));
+		Node(cat.gameObject, "StartEffects", typeof(ParticleSystem)).GetComponent<ParticleSystem>().loop = true;
 		Node(cat.gameObject, "TriggeredEffects", typeof(ParticleSystem));
 
 		// Pickups at GameConstants' paths, collider and spinning part on the root (Pickup.Restart puts "ToRotate" there,

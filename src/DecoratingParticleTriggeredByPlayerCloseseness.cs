@@ -30,7 +30,7 @@ class DecoratingParticleTriggeredByPlayerCloseseness  : RoofObject
 				if(m_OnRemoveSoundClip != null)
 				{
 					audio.clip = m_OnRemoveSoundClip;
-					SfxManager.PlaySfx(m_Audiosource, audio.clip);
+					SfxManager.PlaySfx(audio, audio.clip);
 				}
 				PlayserviceAndGamecenterHandler.IncrementAchievement(ExternalAchievementTypes.CATLOVER);
 				// Stays triggered until Restart.

@@ -78,7 +78,7 @@ public class MovementTests
 			Assert.True(game.WaitUntil(() => p.IsGrounded(), 4));
 			Assert.False(KiteShown(game));
 
-			// Diving out of the kite only closes it, at no cost.
+			// Diving out of the kite only closes it: no pile drive.
 			game.Do("swipe up", "wait 0.1", "swipe up", "wait 0.1", "swipe up", "wait 0.3", "swipe down");
 			Assert.False(KiteShown(game));
 			Assert.False(p.PileDrived());
@@ -144,6 +144,9 @@ public class MovementTests
 			game.Do("key Space");
 			Assert.False(p.IsDashing());
 			Assert.Contains("EnergyBar = 0.20", game.Do("show EnergyPanel"));
+			p.GiveEnergy(1);
+			game.Do("key Space");
+			Assert.True(p.IsDashing());
 
 			// Dashes that use up the danger time end the chase (the police are removed: not below 0).
 			while (p.DangerTime > 0) p.ReduceDangerTimeBasedOnUpgrade();
