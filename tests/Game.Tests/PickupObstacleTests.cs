@@ -1,170 +1,238 @@
-using System;
-using System.IO;
+using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
+/// <summary>Pickups, obstacles and the police chase, the gangster, falls, gates and the cat, played on a started run.</summary>
 public class PickupObstacleTests
 {
-	static object F(object x, string n) { return x.GetType().GetField(n, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(x); }
-
-	static string State(TestGame game)
+	// Starts a run and clears the roof objects the level holds, so only those a test puts down are met.
+	static TestGame Run()
 	{
-		var p = game.Player;
-		return "d=" + p.GetDistanceTravelled().ToString("0") + " z=" + p.GetPosition().z.ToString("0.0") + " y=" + p.GetPosition().y.ToString("0.0") + " $=" + p.GetMoneyCollected() + " combo=" + F(p, "m_Combo") + " en=" + F(p, "m_Energy") + " mag=" + ((float)F(p, "m_MagnetTime")).ToString("0") + " bonus=" + ((float)F(game.Game, "m_BonusTime")).ToString("0") + " danger=" + p.DangerTime.ToString("0") + " lethal=" + F(p, "m_LethalDangerMode") + " indoor=" + p.IsIndoors() + " dying=" + p.IsDying() + " pitch=" + game.Game.GetPickupPitch().ToString("0.00") + " pat=" + string.Join(",", ((System.Collections.Generic.Queue<LevelPiece>)F(game.Game, "m_ActiveLevelPieces")).Select(l => l is ConstructedLevelPiece ? ((ConstructedLevelPiece)l).RoofPattern.name.Replace("(Clone)", "") : l.name)) + " gates=" + string.Join("/", UnityEngine.Object.FindObjectsOfType(typeof(DashableObstacle)).Cast<DashableObstacle>().Where(d => d.GateToRoom && d.gameObject.activeInHierarchy && d.transform.position.x > -5 && d.transform.position.x < 60).Select(d => d.transform.position.x.ToString("0.0") + (d.collider.enabled ? "+" : "-"))) + " gang=" + string.Join("/", UnityEngine.Object.FindObjectsOfType(typeof(Gangster)).Cast<Gangster>().Where(d => d.gameObject.activeInHierarchy && d.transform.position.x > -5 && d.transform.position.x < 30).Select(d => d.transform.position.x.ToString("0.0") + (d.collider.enabled ? "+" : "-") + (d.animation.IsPlaying("KO") ? "KO" : "") + (d.animation.IsPlaying("Victory") ? "V" : "") + (d.audio.isPlaying ? "A" + d.audio.clip.name : ""))) + " pd=" + game.Player.PileDrived() + " cat=" + string.Join("/", UnityEngine.Object.FindObjectsOfType(typeof(DecoratingParticleTriggeredByPlayerCloseseness)).Cast<DecoratingParticleTriggeredByPlayerCloseseness>().Where(c => c.gameObject.activeInHierarchy && c.transform.position.x < 30).Select(c => c.transform.position.x.ToString("0") + (c.transform.Find("StartEffects").GetComponent<ParticleSystem>().isPlaying ? "S" : "") + (c.transform.Find("TriggeredEffects").GetComponent<ParticleSystem>().isPlaying ? "T" : "") + (c.audio.isPlaying ? "A" : "")));
+		var game = new TestGame();
+		game.Do("click RunButton");
+		Assert.True(game.WaitUntil(() => game.Game.GetTutorialType() == Tutorials.Nothing, 5));
+		foreach (RoofObject r in Object.FindObjectsOfType(typeof(RoofObject))) r.gameObject.SetActive(false);
+		return game;
 	}
 
-	static string Dump()
+	// A copy of a roof object prefab, `ahead` units in front of the runner in a lane, riding on the level.
+	static T Put<T>(string prefab, float ahead, int lane = 1) where T : RoofObject
 	{
-		var s = "";
-		foreach (RoofObject r in UnityEngine.Object.FindObjectsOfType(typeof(RoofObject)).Cast<RoofObject>().Where(r => r.gameObject.activeInHierarchy && r.transform.position.x > 8).OrderBy(r => r.transform.position.x))
-			s += r.name.Replace("(Clone)", "") + "@" + r.transform.position.x.ToString("0") + "," + r.transform.position.y.ToString("0.0") + "," + r.transform.position.z + " ";
-		return s;
+		var go = (GameObject)Object.Instantiate(Resources.Load("Prefabs/RoofObjects/" + prefab));
+		T roofObject = go.GetComponent<T>();
+		Vector3 at = Game.Instance.Player.GetPosition();
+		go.transform.parent = Pieces().Last().transform;
+		go.transform.position = new Vector3(at.x + ahead, at.y + (roofObject is Pickup ? 1 : 0), 3 * lane - 3);
+		roofObject.Init();
+		roofObject.Restart();
+		return roofObject;
 	}
 
-	[Fact]
-	public void Scratch_probe()
+	static IEnumerable<LevelPiece> Pieces()
 	{
-		string log = "";
-		if (Directory.Exists("/tmp/g3-p2")) Directory.Delete("/tmp/g3-p2", true);
-		Directory.CreateDirectory("/tmp/g3-p2");
-		File.Copy("/tmp/g3-done/playerprefs.txt", "/tmp/g3-p2/playerprefs.txt");
-		using (var game = new TestGame(true, "/tmp/g3-p2"))
-		{
-			EngineHost.Reset();
-			typeof(TestGame).GetMethod("ResetStatics", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
-			PlayerPrefs.Folder = "/tmp/g3-p2";
-			UnityEngine.Random.seed = int.Parse(Environment.GetEnvironmentVariable("G3SEED") ?? "1");
-			GameWorld.Build();
-			game.Do("wait 2");
-			float t = 0; string last = "";
-			foreach (string cmd in File.ReadAllLines("/tmp/g3-script.txt"))
-			{
-				if (cmd.StartsWith("wait"))
-				{
-					int n = (int)Math.Round(float.Parse(cmd.Split(' ')[1]) * 30);
-					for (int i = 0; i < n; i++)
-					{
-						game.Do("wait 0.0333333");
-						t += 1 / 30f;
-						string s = State(game);
-						if (s != last) log += t.ToString("0.00") + " " + s + "\n";
-						last = s;
-					}
-				}
-				else if (cmd == "dump") log += Dump() + "\n";
-				else if (cmd == "ground") { string g = ""; for (int x = 9; x < 200; x += 2) { RaycastHit h; g += x + ":" + (Physics.Raycast(new Ray(new Vector3(x, 60, 0), Vector3.down), out h, 100, 1 << 8) ? h.point.y.ToString("0.#") : "-") + " "; } log += g + "\n"; }
-				else if (cmd == "pick") { foreach (Pickup k in UnityEngine.Object.FindObjectsOfType(typeof(Pickup)).Cast<Pickup>().Where(k => k.gameObject.activeInHierarchy && Math.Abs(k.transform.position.x - 9) < 8)) log += "  pk " + k.name + " " + k.transform.position + " mag=" + (F(k, "magnet") != null) + " attr=" + k.AttractedByMagnet + " col=" + k.collider.enabled + " " + ((SphereCollider)k.collider).radius + "\n"; }
-				else { log += cmd + ": " + game.Do(cmd).Replace("\n", " | ") + "\n"; t += 1 / 30f; }
-			}
-			log += F(game.Player, "m_WhenToRestartDelegate") + "\n" + game.Errors + "\nREC: " + string.Join(" ", Services.GameServices.Records.Select(kv => kv.Key + "=" + kv.Value)) + "\nLOG:\n" + game.Log;
-		}
-		File.WriteAllText("/tmp/g3-probe.txt", log);
+		return Object.FindObjectsOfType(typeof(LevelPiece)).Cast<LevelPiece>().Where(p => p.Active() && !(p is SideBuildings)).OrderBy(p => p.Position.x);
 	}
 
-	static bool Blocked(int lane, float from, float to, float y)
-	{
-		foreach (Collider c in UnityEngine.Object.FindObjectsOfType(typeof(Collider)).Cast<Collider>())
-		{
-			if (!c.enabled || !c.gameObject.activeInHierarchy) continue;
-			bool solid = (c.GetComponent<RemoveDangerTimePowerup>() != null && Game.Instance.Player.DangerTime > 0) || c.tag == "DashableObstacle" || c.tag == "Gangstah" || c.tag == "Obstacle" || (c.tag == "Platform" && c.bounds.max.y > y + 0.3f && c.bounds.size.x < 20);
-			if (!solid) continue;
-			Bounds b = c.bounds; float z = 3 * lane - 3;
-			if (b.max.z < z - 0.6f || b.min.z > z + 0.6f) continue;
-			if (b.max.x < from || b.min.x > to) continue;
-			if (b.max.y < y + 0.2f || b.min.y > y + 2.2f) continue;
-			return true;
-		}
-		return false;
-	}
+	static string Hud(TestGame game) { return game.Do("show NGUI_InGameHud"); }
 
-	static float GroundAt(float x, float z)
+	static long Achieved(string id)
 	{
-		RaycastHit h;
-		return Physics.Raycast(new Ray(new Vector3(x, 60, z), Vector3.down), out h, 100, 1 << 8) ? h.point.y : -100;
+		long count;
+		Services.GameServices.Records.TryGetValue("achievement:" + id, out count);
+		return count;
 	}
 
 	[Fact]
-	public void Scratch_bot()
+	public void Rupex_pay_their_value_times_the_combo_with_rising_pitch()
 	{
-		string cmds = "", log = "";
-		if (Directory.Exists("/tmp/g3-p2")) Directory.Delete("/tmp/g3-p2", true);
-		Directory.CreateDirectory("/tmp/g3-p2");
-		File.Copy("/tmp/g3-done/playerprefs.txt", "/tmp/g3-p2/playerprefs.txt");
-		using (var game = new TestGame(true, "/tmp/g3-p2"))
+		using (var game = Run())
 		{
-			EngineHost.Reset();
-			typeof(TestGame).GetMethod("ResetStatics", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
-			PlayerPrefs.Folder = "/tmp/g3-p2";
-			UnityEngine.Random.seed = int.Parse(Environment.GetEnvironmentVariable("G3SEED") ?? "1");
-			GameWorld.Build();
-			game.Do("wait 2");
-			string[] pre = (Environment.GetEnvironmentVariable("G3PRE") ?? "click RunButton").Split(';');
-			foreach (string c in pre) { game.Do(c); cmds += c + "\n"; }
-			int idle = 0, jumpAgain = -1; float hitAt = float.Parse(Environment.GetEnvironmentVariable("G3HIT") ?? "-1");
-			float secs = float.Parse(Environment.GetEnvironmentVariable("G3SECS") ?? "40");
-			for (int f = 0; f < secs * 30 && !game.Player.IsDying(); f++)
-			{
-				var p = game.Player; string act = null;
-				int lane = (int)Math.Round((p.GetPosition().z + 3) / 3); float y = p.GetPosition().y;
-				bool chaseWanted = hitAt >= 0 && f / 30f >= hitAt && p.DangerTime <= 0;
-				if (p.DangerTime > 0) hitAt = -1;
-				if (p.GetDistanceTravelled() > 0.5f && !chaseWanted)
-				{
-					if (jumpAgain == 0) act = "key UpArrow";
-					else if (!p.IsGrounded() && (float)F(p, "m_YVel") < 0 && (int)F(p, "m_numJumpsSinceGroundedLast") < 3 && !(bool)F(p, "m_IsUsingKite") && GroundAt(12, 3 * lane - 3) < y - 4) act = "key UpArrow";
-					else if (p.IsGrounded() && (GroundAt(11.5f, 3 * lane - 3) < y - 0.5f || GroundAt(11.5f, 3 * lane - 3) > y + 0.5f)) { act = "key UpArrow"; jumpAgain = 9; }
-					else if (UnityEngine.Object.FindObjectsOfType(typeof(DashableObstacle)).Cast<DashableObstacle>().Any(d => d.GateToRoom && d.collider.enabled && d.gameObject.activeInHierarchy && d.transform.position.x > 10 && d.transform.position.x < 13 && Math.Abs(d.transform.position.y - y) < 1)) act = "key Space";
-					else if (Blocked(lane, 9, 15, y))
-					{
-						if (lane < 2 && !Blocked(lane + 1, 6, 22, y)) act = "key LeftArrow";
-						else if (lane > 0 && !Blocked(lane - 1, 6, 22, y)) act = "key RightArrow";
-						else if (p.IsGrounded() && Blocked(lane, 9, 11, y)) { act = "key UpArrow"; jumpAgain = 9; }
-					}
-				}
-				if (jumpAgain >= 0) jumpAgain--;
-				if (act != null)
-				{
-					if (idle > 0) cmds += "wait " + (idle / 30f).ToString("0.###") + "\n";
-					idle = 0; cmds += act + "\n"; game.Do(act);
-					log += (f / 30f).ToString("0.00") + " " + act + " " + State(game) + "\n";
-				}
-				else { game.Do("wait 0.0333333"); idle++; }
-				if (f % 30 == 0) log += (f / 30f).ToString("0.00") + " " + State(game) + "\n";
-			}
-			if (idle > 0) cmds += "wait " + (idle / 30f).ToString("0.###") + "\n";
-			log += F(game.Player, "m_WhenToRestartDelegate") + "\n" + game.Errors + "\nREC: " + string.Join(" ", Services.GameServices.Records.Select(kv => kv.Key + "=" + kv.Value));
+			Put<RemoveDangerTimePowerup>("RemoveDanger", 2);
+			Rupex[] rupex = { Put<Rupex>("SmallRupees", 4), Put<Rupex>("SmallRupees", 5), Put<Rupex>("PaperMoney", 6) };
+			game.Do("wait 0.5");
+			Assert.Contains("ComboCounter: 2", Hud(game));
+			Assert.Equal(2 * (1 + 1 + 10), game.Player.GetMoneyCollected());
+			Assert.Equal(new[] { 1f, 1.05f, 1.1f }, rupex.Select(r => (float)System.Math.Round(r.audio.pitch, 2)));
+			game.Do("wait 0.6");
+			Assert.Equal(1f, game.Game.GetPickupPitch());
+			Assert.Equal("", game.Errors);
 		}
-		File.WriteAllText("/tmp/g3-bot.txt", cmds);
-		File.WriteAllText("/tmp/g3-botlog.txt", log);
-	}
-
-	static GameObject Put(string prefab, float ahead, int lane)
-	{
-		var go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/RoofObjects/" + prefab));
-		var piece = ((System.Collections.Generic.Queue<LevelPiece>)F(Game.Instance, "m_ActiveLevelPieces")).First();
-		go.transform.parent = piece.transform;
-		go.transform.position = new Vector3(Game.Instance.Player.GetPosition().x + ahead, Game.Instance.Player.GetPosition().y, 3 * lane - 3);
-		go.GetComponent<RoofObject>().Restart();
-		return go;
 	}
 
 	[Fact]
-	public void Scratch_put()
+	public void Magnet_pulls_pickups_in_from_the_next_lane_for_its_time()
 	{
-		string log = "";
-		using (var game = new TestGame())
+		using (var game = Run())
 		{
-			game.Do("click RunButton", "wait 2");
-			var g1 = Put("Gate", 6, 1); var g2 = Put("Gate", 32, 1);
-			for (int f = 0; f < 90; f++)
-			{
-				if (f == 3) game.Do("key Space"); else game.Do("wait 0.0333333");
-				log += f + " " + State(game) + " g1=" + g1.transform.position.x.ToString("0.0") + "/" + g1.collider.enabled + " g2=" + g2.transform.position.x.ToString("0.0") + "/" + g2.collider.enabled + " dash=" + F(game.Player, "m_DashTime") + " sp=" + game.Player.GetSpeed() + "\n";
-			}
-			log += game.Errors;
+			game.Game.PlayerStats.MagnetTime = 1;
+			Put<Magnet>("Magnet", 2);
+			for (int x = 8; x < 14; x += 2) Put<Rupex>("SmallRupees", x, 2);
+			game.Do("wait 0.8");
+			Assert.Equal(3, game.Player.GetMoneyCollected());
+			game.Do("wait 0.5");
+			Assert.False(game.Player.IsMagnetic());
+			Put<Rupex>("SmallRupees", 8, 2);
+			game.Do("wait 0.6");
+			Assert.Equal(3, game.Player.GetMoneyCollected());
+			Assert.Equal("", game.Errors);
 		}
-		File.WriteAllText("/tmp/g3-put.txt", log);
+	}
+
+	[Fact]
+	public void Energy_drink_refills_energy_and_adds_a_combo_point_when_full()
+	{
+		using (var game = Run())
+		{
+			game.Do("key Space", "wait 0.6");
+			Assert.Contains("EnergyBar = 0.60", Hud(game));
+			Put<EnergyDrink>("BlueBull", 3);
+			Put<EnergyDrink>("BlueBull", 12);
+			game.Do("wait 0.3");
+			Assert.Contains("EnergyBar = 0.90", Hud(game));
+			game.Do("wait 0.6");
+			Assert.Contains("EnergyBar = 1.00", Hud(game));
+			Assert.Contains("ComboCounter: 1", Hud(game));
+			Put<EnergyDrink>("BlueBull", 3);
+			game.Do("wait 0.3");
+			Assert.Contains("ComboCounter: 2", Hud(game));
+			Assert.Equal("", game.Errors);
+		}
+	}
+
+	[Fact]
+	public void Lottery_ticket_swaps_the_patterns_ahead_for_bonus_ones_until_it_ends()
+	{
+		using (var game = Run())
+		{
+			Assert.True(game.WaitUntil(() => Pieces().First() is ConstructedLevelPiece, 6));
+			game.Game.PlayerStats.BonusTime = 1.5f;
+			Put<BonusPowerup>("Bonus", 2);
+			Assert.True(game.WaitUntil(() => Pieces().Skip(1).All(p => ((ConstructedLevelPiece)p).RoofPattern.Difficulty == Difficulty.Bonus), 1));
+			Assert.True(game.WaitUntil(() => Pieces().Skip(2).All(p => ((ConstructedLevelPiece)p).RoofPattern.Difficulty != Difficulty.Bonus), 2.5f));
+			Assert.Equal("", game.Errors);
+		}
+	}
+
+	[Fact]
+	public void Obstacle_hits_start_the_chase_then_lethal_mode_then_the_police_catch()
+	{
+		using (var game = Run())
+		{
+			Put<RoofObject>("Crate", 3);
+			game.Do("wait 0.4");
+			Assert.Equal(30, game.Player.DangerTime, 0);
+			string hud = Hud(game);
+			Assert.Contains("DangerTimeBarPanel_1", hud);
+			Assert.DoesNotContain("DangerTimeBarPanel_2", hud);
+			Put<RoofObject>("Fence", 3);
+			game.Do("wait 0.4");
+			Assert.Contains("DangerTimeBarPanel_2", Hud(game));
+			Put<RoofObject>("Barrier", 3);
+			game.Do("wait 0.4");
+			Assert.True(game.Player.IsDying());
+			Assert.True(GameObject.Find("Cop").animation.IsPlaying("Catching"));
+			Assert.True(game.WaitUntil(() => game.Do("show NGUI_EndScreen").Contains("TotalScore"), 6));
+			Assert.Equal("", game.Errors);
+		}
+	}
+
+	[Fact]
+	public void Chase_is_evaded_by_time_shortened_by_a_dash_and_ended_by_the_police_pickup()
+	{
+		using (var game = Run())
+		{
+			game.Game.GameConstants.BaseDangerTime = 2;
+			Put<RoofObject>("Crate", 3);
+			game.Do("wait 0.3", "key Space");
+			Assert.InRange(game.Player.DangerTime, 1.5f, 1.7f);
+			Assert.True(game.WaitUntil(() => game.Player.DangerTime <= 0, 2));
+			Put<RoofObject>("Crate", 20);
+			Assert.True(game.WaitUntil(() => game.Player.DangerTime > 0, 2));
+			Put<RemoveDangerTimePowerup>("RemoveDanger", 3);
+			game.Do("wait 0.3");
+			Assert.Equal(0, game.Player.DangerTime);
+			Assert.False(game.Player.IsDying());
+			Assert.Equal("", game.Errors);
+		}
+	}
+
+	[Fact]
+	public void Gangster_is_knocked_over_by_a_dash_or_pile_drive_and_deadly_otherwise()
+	{
+		using (var game = Run())
+		{
+			Gangster dashed = Put<Gangster>("Gangster", 6);
+			game.Do("key Space", "wait 0.3");
+			Assert.True(dashed.animation.IsPlaying("KO") && !dashed.collider.enabled);
+			Assert.Contains("ComboCounter: 3", Hud(game));
+			game.Do("wait 1");
+			Gangster shielded = Put<Gangster>("ShieldGangster", 8);
+			game.Do("key UpArrow", "wait 0.4", "key DownArrow", "wait 0.2");
+			Assert.True(shielded.animation.IsPlaying("KO") && !shielded.collider.enabled);
+			Assert.Equal(2, Achieved("CRIMEFIGHTER"));
+			game.Do("wait 1");
+			Gangster winner = Put<Gangster>("Gangster", 3);
+			game.Do("wait 0.3");
+			Assert.True(game.Player.IsDying());
+			Assert.True(winner.animation.IsPlaying("Victory") && winner.audio.clip == winner.VictorySound && winner.audio.isPlaying);
+			Assert.Equal("", game.Errors);
+		}
+		using (var game = Run())
+		{
+			Put<Gangster>("ShieldGangster", 6);
+			game.Do("key Space", "wait 0.3");
+			Assert.True(game.Player.IsDying());
+			Assert.Equal("", game.Errors);
+		}
+	}
+
+	[Fact]
+	public void Running_off_a_roof_into_a_gap_ends_the_run()
+	{
+		using (var game = Run())
+		{
+			RaycastHit hit;
+			Assert.True(Enumerable.Range(10, 200).Any(x => !Physics.Raycast(new Ray(new Vector3(x, 60, 0), Vector3.down), out hit, 60, 1 << 8)));
+			Assert.True(game.WaitUntil(() => game.Player.IsDying(), 15));
+			Assert.True(game.Player.GetPosition().y < 15);
+			Assert.True(game.WaitUntil(() => game.Do("show NGUI_EndScreen").Contains("TotalScore"), 4));
+			Assert.Equal("", game.Errors);
+		}
+	}
+
+	[Fact]
+	public void A_gate_leads_into_a_room_and_the_next_one_out()
+	{
+		using (var game = Run())
+		{
+			Put<DashableObstacle>("Gate", 6);
+			Put<DashableObstacle>("Gate", 40);
+			game.Do("key Space", "wait 0.3");
+			Assert.True(game.Player.IsIndoors());
+			Assert.Equal(0.85f, Time.timeScale);
+			Assert.Equal(1, Achieved("ANYBODYHOME"));
+			Assert.True(game.WaitUntil(() => !game.Player.IsIndoors(), 3));
+			Assert.Equal(1f, Time.timeScale);
+			Assert.True(game.Player.DangerTime > 0);
+			Assert.Equal("", game.Errors);
+		}
+	}
+
+	[Fact]
+	public void Cat_changes_its_particles_and_purrs_once_when_the_runner_is_near()
+	{
+		using (var game = Run())
+		{
+			var cat = Put<DecoratingParticleTriggeredByPlayerCloseseness>("Cat", 6, 2);
+			ParticleSystem start = cat.transform.Find("StartEffects").GetComponent<ParticleSystem>(), triggered = cat.transform.Find("TriggeredEffects").GetComponent<ParticleSystem>();
+			Assert.True(start.isPlaying && !triggered.isPlaying);
+			game.Do("wait 0.4");
+			Assert.True(!start.isPlaying && triggered.isPlaying);
+			Assert.True(cat.audio.isPlaying && cat.audio.clip == cat.m_OnRemoveSoundClip);
+			game.Do("wait 0.5");
+			Assert.Equal(1, Achieved("CATLOVER"));
+			Assert.Equal("", game.Errors);
+		}
 	}
 }
