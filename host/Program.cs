@@ -16,7 +16,7 @@ public static class Program
 		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		for (int i = 0; i < args.Length; i += 2)
 		{
-			if (args[i] == "--prefs" && i + 1 < args.Length) PlayerPrefs.Folder = Directory.CreateDirectory(args[i + 1]).FullName;
+			if (args[i] == "--prefs" && i + 1 < args.Length) PlayerPrefs.Folder = args[i + 1];
 			else if (args[i] == "--seed" && i + 1 < args.Length) UnityEngine.Random.seed = int.Parse(args[i + 1]);
 			else
 			{
@@ -24,6 +24,7 @@ public static class Program
 				return 2;
 			}
 		}
+		PlayerPrefs.Folder = Directory.CreateDirectory(PlayerPrefs.Folder).FullName;
 		GameWorld.Build();
 		string line;
 		while ((line = Console.ReadLine()) != null)
