@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using LumenWorks.Framework.IO.Csv;
 using UnityEngine;
@@ -41,7 +42,7 @@ public class AvailableUpgrades
 			{
 				case UpgradeTypes.SMASH:
 					PowerSmashUpgrades.Add(new PowerSmashUpgrade(int.Parse(table.Rows[i][0].ToString()),
-						float.Parse(table.Rows[i][1].ToString()))
+						float.Parse(table.Rows[i][1].ToString(), CultureInfo.InvariantCulture))
 						);
 					break;
 				case UpgradeTypes.DASH:
@@ -49,26 +50,26 @@ public class AvailableUpgrades
 					// columns 1 and 2 floats. Column 2 is a percentage, so 25 becomes 0.25.
 					DashUpgrades.Add(new DashUpgrade(int.Parse(table.Rows[i][0].ToString()),
 						bool.Parse(table.Rows[i][3].ToString()),
-						float.Parse(table.Rows[i][1].ToString()),
-						float.Parse(table.Rows[i][2].ToString())*0.01f));
+						float.Parse(table.Rows[i][1].ToString(), CultureInfo.InvariantCulture),
+						float.Parse(table.Rows[i][2].ToString(), CultureInfo.InvariantCulture)*0.01f));
 					break;
 				case UpgradeTypes.KITE:
 					// Column 2 is a percentage scaled to a fraction.
 					KiteUpgrades.Add(new KiteUpgrade(int.Parse(table.Rows[i][0].ToString()),
 						bool.Parse(table.Rows[i][1].ToString()),
-						float.Parse(table.Rows[i][2].ToString())*0.01f));
+						float.Parse(table.Rows[i][2].ToString(), CultureInfo.InvariantCulture)*0.01f));
 					break;
 				case UpgradeTypes.MAGNET:
 					MagnetUpgrades.Add(new MagnetUpgrade(int.Parse(table.Rows[i][0].ToString()),
-						float.Parse(table.Rows[i][1].ToString()), float.Parse(table.Rows[i][2].ToString())));
+						float.Parse(table.Rows[i][1].ToString(), CultureInfo.InvariantCulture), float.Parse(table.Rows[i][2].ToString(), CultureInfo.InvariantCulture)));
 					break;
 				case UpgradeTypes.ENERGYDRINK:
 					// Column 1 is a percentage scaled to a fraction.
 					EnergyDrinkUpgrades.Add(new EnergyDrinkUpgrade(int.Parse(table.Rows[i][0].ToString()),
-						float.Parse(table.Rows[i][1].ToString())*0.01f));
+						float.Parse(table.Rows[i][1].ToString(), CultureInfo.InvariantCulture)*0.01f));
 					break;
 				case UpgradeTypes.BONUSMODE:
-					BonusTimeUpgrades.Add(new BonusUpgrade(int.Parse(table.Rows[i][0].ToString()),float.Parse(table.Rows[i][1].ToString())));
+					BonusTimeUpgrades.Add(new BonusUpgrade(int.Parse(table.Rows[i][0].ToString()),float.Parse(table.Rows[i][1].ToString(), CultureInfo.InvariantCulture)));
 					break;
 			}
 		}

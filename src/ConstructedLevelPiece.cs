@@ -97,6 +97,7 @@ internal class ConstructedLevelPiece : LevelPiece
 			m_Front.gameObject.transform.position = Vector3.zero;
 			m_Front.transform.parent = Game.Instance.PooledRoofComponentsGarage;
 			m_Front.gameObject.SetActive(false);
+			m_Front = null;
 		}
 		m_Pattern.Deactivate();
 		m_Gap.Deactivate();

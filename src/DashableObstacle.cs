@@ -71,7 +71,7 @@ public class DashableObstacle : RoofObject
 
 	void Update()
 	{
-		if(m_IsBeingRemoved && IsFadedOut)
+		if(m_IsBeingRemoved && IsFadedOut && m_DestroyedMeshRender != null)
 		{
 			// Alpha drops 0.5 per second, so it is gone after about 2 seconds while sinking 0.3
 			// units per second.

@@ -35,7 +35,7 @@ public class DifficultySpawnrates
 			m_TotalProbabilityPerDifficulty.Add(0f);
 			for (int j = 0; j < Enum.GetNames(typeof(Difficulty)).Length - 1; j++)
 			{
-				DifficultyPropability difficultyPropability = new DifficultyPropability((Difficulty)j, float.Parse(dataTable.Rows[i][j + 1].ToString()));
+				DifficultyPropability difficultyPropability = new DifficultyPropability((Difficulty)j, float.Parse(dataTable.Rows[i][j + 1].ToString(), System.Globalization.CultureInfo.InvariantCulture));
 				m_SpawnRatios[i].Add(difficultyPropability);
 				m_TotalProbabilityPerDifficulty[i] += difficultyPropability.Probability;
 			}

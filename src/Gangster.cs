@@ -40,7 +40,7 @@ internal class Gangster : RoofObject
 	public void PlayVictoryAnimation()
 	{
 		animation.CrossFade("Victory");
-		if(m_OnRemoveSoundClip != null)
+		if(VictorySound != null)
 		{
 			audio.clip = VictorySound;
 			audio.Play();

@@ -250,6 +250,10 @@ internal class LevelPieceFactory
 		{
 			sideBuildings.transform.localScale = new Vector3(1f, 1f, -1f);
 		}
+		else
+		{
+			sideBuildings.transform.localScale = Vector3.one;
+		}
 		sideBuildings.gameObject.SetActive(true);
 		sideBuildings.transform.parent = null;
 		return sideBuildings;

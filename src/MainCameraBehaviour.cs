@@ -129,6 +129,12 @@ public class MainCameraBehaviour : MonoBehaviour
 			// With the default decay of 0.8, an intensity of 0.25 dies out in about 0.31 seconds
 			// of scaled time.
 			shake_intensity -= shake_decay * Time.deltaTime;
+			if(shake_intensity <= 0)
+			{
+				// The last offset is taken back so the camera ends where the shake began.
+				transform.position -= m_Shake;
+				m_Shake = Vector3.zero;
+			}
 		}
 		else if(m_IsInterpolating)
 		{
@@ -188,7 +194,7 @@ public class MainCameraBehaviour : MonoBehaviour
 				if(flashTime > halfFlashTime)
 				{
 					a = flashTime - halfFlashTime;
-					b = (halfFlashTime-a)*(maxFlashAlpha * 2);
+					b = ((halfFlashTime-a)/halfFlashTime) * maxFlashAlpha;
 				}
 				else
 				{

@@ -50,7 +50,7 @@ class MusicPlayer : MonoBehaviour
 		}
 
         m_IsChangingMusic = true;
-		m_FadeValue = m_fCrtVolume;
+		m_FadeValue = Mathf.Min(m_FadeValue, m_fCrtVolume);
 		m_ChangeTo = aMusicTypeToChangeTo;	
 		
 	}

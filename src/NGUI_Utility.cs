@@ -35,8 +35,9 @@ public class NGUI_Utility
 
     public static T FindWidget<T>(string a_GameObjectName) where T : MonoBehaviour
     {
-        // Logs a missing object but then dereferences the null result.
-        T t = (T)FindGameObject(a_GameObjectName).GetComponent<T>();
+        // A missing object is logged and gives null.
+        GameObject gameObject = FindGameObject(a_GameObjectName);
+        T t = gameObject == null ? null : (T)gameObject.GetComponent<T>();
         if (t == null)
         {
             Debug.Log("Could not find Widget of type " + typeof(T) + " in GameObject " + a_GameObjectName);
@@ -47,8 +48,9 @@ public class NGUI_Utility
     
     public static T FindWidgetIncludeInactive<T>(string a_GameObjectName, GameObject a_Parent) where T : MonoBehaviour
     {
-        // A missing child produces a log-free null dereference before the widget check runs.
-        T t = (T)FindChildObjectIncludeInactive(a_Parent, a_GameObjectName).GetComponent<T>();
+        // A missing child gives null, which the widget check logs.
+        GameObject child = FindChildObjectIncludeInactive(a_Parent, a_GameObjectName);
+        T t = child == null ? null : (T)child.GetComponent<T>();
         if (t == null)
         {
             Debug.Log("Could not find Widget of type " + typeof(T) + " in GameObject " + a_GameObjectName + " child to " + a_Parent.name);

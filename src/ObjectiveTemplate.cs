@@ -80,9 +80,6 @@ public class ObjectiveTemplate
             if (!int.TryParse(_TempNumSplit[i], out _TempOperand))
             {
                 _TempOperand = a_Value;
-                // The running total is seeded with a_Value, so the formula should begin with the
-                // non-numeric piece; a numeric first operand is never loaded into the total.
-                _ReturnRewardValue = _TempOperand;
             }
             _Operands.Add(_TempOperand);
         }
@@ -100,6 +97,8 @@ public class ObjectiveTemplate
             }
         }
         
+        // The running total starts from the first operand, a number or a_Value.
+        _ReturnRewardValue = _Operands[0];
         // Evaluation runs strictly left to right with no precedence: "x+2*3" with a_Value 4 gives
         // (4+2)*3 = 18, not 10.
         for(int i = 1; i < _Operands.Count; i++)

@@ -48,9 +48,12 @@ public class Pickup : RoofObject
 		base.Restart();
 		magnet = null;
 		audio.pitch = 1;
-		// Assumes a "ToRotate" child exists; it is reset to the root's pose.
-		m_ToRotate.position = gameObject.transform.position;
-		m_ToRotate.rotation = gameObject.transform.rotation;
+		// A "ToRotate" child, when there is one, is reset to the root's pose.
+		if(m_ToRotate)
+		{
+			m_ToRotate.position = gameObject.transform.position;
+			m_ToRotate.rotation = gameObject.transform.rotation;
+		}
 	}
 	protected override void StartRemove ()
 	{

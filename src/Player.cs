@@ -907,7 +907,7 @@ public class Player : MonoBehaviour, ISubject
 		
 		if (m_ActiveAvatar.ExtraComboPerDashedObjects > 0)
 		{
-			m_Combo += m_ActiveAvatar.ExtraComboPerDashedObjects;
+			AddComboPoint(m_ActiveAvatar.ExtraComboPerDashedObjects);
 		}
 	}
 

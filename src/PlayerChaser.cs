@@ -17,6 +17,7 @@ internal class PlayerChaser : MonoBehaviour, IChaserPlayerObserver
 	public void ActivateChase(bool lethalMode, float speed)
 	{
 		m_LethalMode = lethalMode;
+		m_IsLeavingScreen = false;
 		// Animation speed scales with run speed, e.g. speed 50 gives 1.5.
 		m_AnimationSpeed = 1.0f + speed * 0.01f;
 		animation["Run"].speed = m_AnimationSpeed;

@@ -65,8 +65,8 @@ public class SavedStuff
 		m_SelectedAvatar = new SavedIntEntry("ActiveAvat", false);
 		m_StartWith10Combo = new SavedIntEntry("10Combo", false);
 		m_AvatarsStatusWhenBuyingGoldenKey = new SavedStringEntry("AvatarsBeforeGoldenKey");
-		// "X" means no snapshot from before an unlock-all is held.
-		m_AvatarsStatusWhenBuyingGoldenKey.Set("X");
+		// "X" means no snapshot from before an unlock-all is held; a saved snapshot is kept.
+		if(m_AvatarsStatusWhenBuyingGoldenKey.Get() == string.Empty) m_AvatarsStatusWhenBuyingGoldenKey.Set("X");
 		m_FinishedTutorial = EncryptedPlayerPrefs.GetInt(m_TutorialString, 0) == 1;
 
 		// Starts at 1 so the always-unlocked first character is not counted.
@@ -172,8 +172,8 @@ public class SavedStuff
 			MakeCharacterUnlockable((PlayerAvataretards)i);
 			UnlockCharacter((PlayerAvataretards)i);
 		}
-		// If nothing was built above, the "X" marker is stored.
-		m_AvatarsStatusWhenBuyingGoldenKey.Set(oldvalues == string.Empty ? "X" : oldvalues);
+		// If nothing was built above, the snapshot already held stays.
+		if(oldvalues != string.Empty) m_AvatarsStatusWhenBuyingGoldenKey.Set(oldvalues);
 		AchievementHandler.Instance.CheckForCompletedAchievement();
 	}
 
@@ -192,11 +192,13 @@ public class SavedStuff
 
 		// Entry i matches character i because the snapshot lists characters from 1, in order,
 		// after the avatar entry.
+		m_NumUnbailed = 0;
 		for(int i = 1; i < restoreInfo.Length; i++)
 		{
 			// Each flag is read from one character, so the flags must stay single digits; the rest
 			// of the entry is the goal value.
 			m_UnlockedCharacters[i].Set(int.Parse(restoreInfo[i][0].ToString()));
+			if(m_UnlockedCharacters[i].GetAsBool()) m_NumUnbailed++;
 			m_CharactersWithMetCriterias[i].Set(int.Parse(restoreInfo[i][1].ToString()));
 
 			string template = "Unlock" + i.ToString();

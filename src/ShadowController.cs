@@ -14,7 +14,7 @@ class ShadowController : MonoBehaviour
 	
 	void Awake()
 	{
-		// Resting alpha is 0.75, yet FadeIn targets 1.
+		// Resting alpha is 0.75, which FadeIn returns to.
 		m_TargetColor.a = 0.75f;
 		m_Pos = transform.localPosition;
 		m_StartScale = transform.localScale;
@@ -60,7 +60,7 @@ class ShadowController : MonoBehaviour
 		m_TargetSize = m_StartScale;
 		// Scale snaps back at once; only alpha animates on fade-in.
 		transform.localScale = m_TargetSize;
-		m_TargetAlpha = 1;
+		m_TargetAlpha = 0.75f;
 	}
 	
 	public void Enable()

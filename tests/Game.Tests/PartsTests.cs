@@ -129,4 +129,16 @@ public class PartsTests
 			Assert.Equal("", game.Errors);
 		}
 	}
+
+	[Fact]
+	public void Widget_lookups_of_missing_names_log_and_give_null()
+	{
+		using (var game = new TestGame())
+		{
+			Assert.Null(NGUI_Utility.FindWidget<UILabel>("NoSuchWidget"));
+			Assert.Null(NGUI_Utility.FindWidgetIncludeInactive<UILabel>("NoSuchWidget", GameObject.Find("NGUI_InGameHud")));
+			Assert.Contains("Could not find GameObject NoSuchWidget", game.Log);
+			Assert.Contains("Could not find Widget of type UILabel in GameObject NoSuchWidget child to NGUI_InGameHud", game.Log);
+		}
+	}
 }

@@ -17,9 +17,10 @@ public class PickupObstacleTests
 	}
 
 	// A copy of a roof object prefab, `ahead` units in front of the runner in a lane, riding on the level.
-	static T Put<T>(string prefab, float ahead, int lane = 1) where T : RoofObject
+	static T Put<T>(string prefab, float ahead, int lane = 1, string without = null) where T : RoofObject
 	{
 		var go = (GameObject)Object.Instantiate(Resources.Load("Prefabs/RoofObjects/" + prefab));
+		if (without != null) go.transform.Find(without).parent = null;
 		T roofObject = go.GetComponent<T>();
 		Vector3 at = Game.Instance.Player.GetPosition();
 		go.transform.parent = Pieces().Last().transform;
@@ -49,7 +50,8 @@ public class PickupObstacleTests
 		using (var game = Run())
 		{
 			Put<RemoveDangerTimePowerup>("RemoveDanger", 2);
-			Rupex[] rupex = { Put<Rupex>("SmallRupees", 4), Put<Rupex>("SmallRupees", 5), Put<Rupex>("PaperMoney", 6) };
+			// The second one has no spinning part.
+			Rupex[] rupex = { Put<Rupex>("SmallRupees", 4), Put<Rupex>("SmallRupees", 5, 1, "ToRotate"), Put<Rupex>("PaperMoney", 6) };
 			game.Do("wait 0.5");
 			Assert.Contains("ComboCounter: 2", Hud(game));
 			Assert.Equal(2 * (1 + 1 + 10), game.Player.GetMoneyCollected());

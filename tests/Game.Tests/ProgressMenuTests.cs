@@ -1,3 +1,5 @@
+using System.Data;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -157,5 +159,39 @@ public class ProgressMenuTests
 			Assert.Equal(2, Regex.Matches(menu, "Fully Completed!").Count);
 			Assert.Equal("", game.Errors);
 		}
+	}
+
+	[Fact]
+	public void Upgrade_tables_read_the_same_where_the_decimal_separator_is_a_comma()
+	{
+		using (new TestGame())
+		{
+			CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+			comma.NumberFormat.NumberDecimalSeparator = ",";
+			comma.NumberFormat.NumberGroupSeparator = ".";
+			CultureInfo.CurrentCulture = comma;
+			try
+			{
+				AvailableUpgrades upgrades = new AvailableUpgrades();
+				upgrades.LoadAvailableUpgrades();
+				Assert.Equal(5.5f, upgrades.MagnetUpgrades[1].Radius);
+				Assert.Equal(0.5f, upgrades.PowerSmashUpgrades[1].Radius);
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+			}
+		}
+	}
+
+	[Fact]
+	public void A_reward_formula_may_start_with_a_number()
+	{
+		DataTable table = new DataTable();
+		for (int i = 0; i < 7; i++) table.Columns.Add();
+		table.Rows.Add("Jump", "", "10", "100", "5", "100+x", "Jump X times in one run");
+		ObjectiveTemplate template = new ObjectiveTemplate();
+		template.Init(table.Rows[0], true);
+		Assert.Equal(110f, template.ParseRewardString(10));
 	}
 }

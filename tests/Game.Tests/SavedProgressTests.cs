@@ -220,4 +220,36 @@ public class SavedProgressTests
 			game.Dispose();
 		}
 	}
+
+	[Fact]
+	public void Golden_keys_keep_the_characters_from_before_through_restarts_and_a_second_unlock()
+	{
+		var game = new TestGame();
+		try
+		{
+			Saved.MakeCharacterUnlockable(PlayerAvataretards.Lali);
+			Services.Billing.Approve = true;
+			try
+			{
+				game.Do("click ShopButton", "click KeysShopEntry/BuyButton", "click InformationPanel/OkButton");
+			}
+			finally
+			{
+				Services.Billing.Approve = false;
+			}
+			Assert.True(Saved.UnbailedAll);
+			game = game.Restart();
+			Saved.UnlockAllCharacters();
+			game = game.Restart();
+			Saved.RestoreCharactersToBeforeKeyBought();
+			Assert.Equal(new[] { 1, 0, 0, 0, 0 }, Saved.GetUnlockedCharacters().Select(e => e.Get()));
+			Assert.Equal(new[] { 1, 1, 0, 0, 0 }, Saved.GetCriteriasMetList().Select(e => e.Get()));
+			Assert.False(Saved.UnbailedAll);
+			Assert.Equal("", game.Errors);
+		}
+		finally
+		{
+			game.Dispose();
+		}
+	}
 }
