@@ -23,7 +23,7 @@ internal class ConstructedLevelPiece : LevelPiece
 		if (aFront != null)
 		{
 			aFront.gameObject.SetActive(true);
-			aFront.transform.parent = base.transform;
+			aFront.transform.parent = transform;
 			m_Front = aFront;
 			if (aStartPos.x > 0f)
 			{
@@ -41,9 +41,9 @@ internal class ConstructedLevelPiece : LevelPiece
 		aPattern.transform.position = aStartPos;
 		// The gap starts where the roof pattern ends, e.g. roof 50 at x 0 puts the gap at x 50.
 		aGap.transform.position = aStartPos + Vector3.right * aPattern.Length;
-		aBrick.transform.parent = base.transform;
-		aPattern.transform.parent = base.transform;
-		aGap.transform.parent = base.transform;
+		aBrick.transform.parent = transform;
+		aPattern.transform.parent = transform;
+		aGap.transform.parent = transform;
 		m_Gap = aGap;
 		m_Brick = aBrick;
 		m_Pattern = aPattern;
@@ -76,15 +76,15 @@ internal class ConstructedLevelPiece : LevelPiece
 		m_Pattern.transform.parent = null;
 		m_Pattern.gameObject.SetActive(false);
 		aPattern.transform.position = m_Pattern.transform.position;
-		aPattern.transform.parent = base.transform;
+		aPattern.transform.parent = transform;
 		aPattern.gameObject.SetActive(true);
 		aPattern.Activate();
 		m_Pattern = aPattern;
 		// Includes inactive children, so roof objects hidden by the old pattern are restarted as
 		// well.
-		foreach (RoofObject item in base.gameObject.GetComponentsInChildren<RoofObject>(true))
+		foreach (RoofObject roofObject in gameObject.GetComponentsInChildren<RoofObject>(true))
 		{
-			item.Restart();
+			roofObject.Restart();
 		}
 	}
 

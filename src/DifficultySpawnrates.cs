@@ -47,12 +47,12 @@ public class DifficultySpawnrates
 		// Roulette pick: a random point in [0, total] falls into the first cumulative bucket that
 		// reaches it. With weights 3 and 1, a 0–3 roll gives the first difficulty and a roll above
 		// 3 gives the second.
-		float num = UnityEngine.Random.Range(0f, m_TotalProbabilityPerDifficulty[(int)aCurrentDifficulty]);
-		float num2 = 0f;
+		float roll = UnityEngine.Random.Range(0f, m_TotalProbabilityPerDifficulty[(int)aCurrentDifficulty]);
+		float cumulative = 0f;
 		for (int i = 0; i < m_SpawnRatios[(int)aCurrentDifficulty].Count; i++)
 		{
-			num2 += m_SpawnRatios[(int)aCurrentDifficulty][i].Probability;
-			if (num <= num2)
+			cumulative += m_SpawnRatios[(int)aCurrentDifficulty][i].Probability;
+			if (roll <= cumulative)
 			{
 				return m_SpawnRatios[(int)aCurrentDifficulty][i].Difficulty;
 			}

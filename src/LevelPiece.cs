@@ -12,7 +12,7 @@ public abstract class LevelPiece : MonoBehaviour
 	public virtual void Scroll(float aDistance)
 	{
 		m_Position.x -= aDistance;
-		base.gameObject.transform.position = m_Position;
+		gameObject.transform.position = m_Position;
         // Recycled once its right end is two units past the left screen border.
         if (m_Position.x + m_Length < Game.Instance.GetLeftScreenBorderX() - 2f)
 		{
@@ -22,12 +22,12 @@ public abstract class LevelPiece : MonoBehaviour
 
 	public void PlaceAtX(float a_X) {
 		m_Position = new Vector3 (a_X, 0, 0);
-		base.gameObject.transform.position = m_Position;
+		gameObject.transform.position = m_Position;
 	}
 
 	public virtual void Deactivate()
 	{
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	/// <summary>
@@ -36,26 +36,25 @@ public abstract class LevelPiece : MonoBehaviour
 	/// </summary>
 	public void Activate()
 	{
-		base.gameObject.SetActive(true);
-		ObjectSpawner[] componentsInChildren = base.gameObject.GetComponentsInChildren<ObjectSpawner>();
-		foreach (ObjectSpawner objectSpawner in componentsInChildren)
+		gameObject.SetActive(true);
+		foreach (ObjectSpawner objectSpawner in gameObject.GetComponentsInChildren<ObjectSpawner>())
 		{
 			objectSpawner.SpawnObject();
 		}
-		RoofObject[] componentsInChildren2 = base.gameObject.GetComponentsInChildren<RoofObject>(true);
-		for (int j = 0; j < componentsInChildren2.Length; j++)
+		RoofObject[] roofObjects = gameObject.GetComponentsInChildren<RoofObject>(true);
+		for (int i = 0; i < roofObjects.Length; i++)
 		{
-			componentsInChildren2[j].Restart();
+			roofObjects[i].Restart();
 		}
-		foreach (ObjectGroup componentsInChild in base.gameObject.GetComponentsInChildren<ObjectGroup>())
+		foreach (ObjectGroup objectGroup in gameObject.GetComponentsInChildren<ObjectGroup>())
 		{
-			componentsInChild.Activate();
+			objectGroup.Activate();
 		}
 	}
 
 	public bool Active()
 	{
-		return base.gameObject.activeSelf;
+		return gameObject.activeSelf;
 	}
 
 	public float Length

@@ -22,7 +22,7 @@ internal class LevelPieceFactory
 	public void Init()
 	{
 		m_PatternFactory.Init();
-		m_PreviousHeight = (m_CurrentHeight = HeightTypes.Low);
+		m_PreviousHeight = m_CurrentHeight = HeightTypes.Low;
 		for (int i = 0; i < Enum.GetNames(typeof(HeightTypes)).Length; i++)
 		{
 			m_Fronts.Add(new List<BuildingFront>());
@@ -33,48 +33,47 @@ internal class LevelPieceFactory
 		{
 			m_Fronts.Add(new List<BuildingFront>());
 		}
-		UnityEngine.Object[] array = Resources.LoadAll("Prefabs/BuildingFronts");
-		for (int k = 0; k < array.Length; k++)
+		UnityEngine.Object[] frontPrefabs = Resources.LoadAll("Prefabs/BuildingFronts");
+		for (int i = 0; i < frontPrefabs.Length; i++)
 		{
 			// Six copies of each front prefab are made so several pieces can use the same front at
 			// once.
-			for (int l = 0; l < 6; l++)
+			for (int copy = 0; copy < 6; copy++)
 			{
-				GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(array[k]);
-				BuildingFront componentInChildren = gameObject.GetComponentInChildren<BuildingFront>();
-				m_Fronts[(int)componentInChildren.HeightType].Add(componentInChildren);
-				gameObject.transform.parent = Game.Instance.PooledRoofComponentsGarage;
-				gameObject.SetActive(false);
+				GameObject frontObject = (GameObject)UnityEngine.Object.Instantiate(frontPrefabs[i]);
+				BuildingFront front = frontObject.GetComponentInChildren<BuildingFront>();
+				m_Fronts[(int)front.HeightType].Add(front);
+				frontObject.transform.parent = Game.Instance.PooledRoofComponentsGarage;
+				frontObject.SetActive(false);
 			}
 		}
 		// Two side buildings per prefab while the tutorial will run, otherwise one.
-		bool flag = (!SavedStuff.Instance.FinishedTutorial || Game.Instance.GameConstants.ForceTutorial) && !Game.Instance.GameConstants.SkipTutorialEvenIfNotFinished;
-		UnityEngine.Object[] array2 = Resources.LoadAll("Prefabs/SideObjects");
-		for (int m = 0; m < array2.Length; m++)
+		bool tutorialWillRun = (!SavedStuff.Instance.FinishedTutorial || Game.Instance.GameConstants.ForceTutorial) && !Game.Instance.GameConstants.SkipTutorialEvenIfNotFinished;
+		UnityEngine.Object[] sidePrefabs = Resources.LoadAll("Prefabs/SideObjects");
+		for (int i = 0; i < sidePrefabs.Length; i++)
 		{
-			for (int n = 0; n < ((!flag) ? 1 : 2); n++)
+			for (int copy = 0; copy < (tutorialWillRun ? 2 : 1); copy++)
 			{
-				GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate(array2[m]);
-				SideBuildings componentInChildren2 = gameObject2.GetComponentInChildren<SideBuildings>();
-				gameObject2.SetActive(false);
-				gameObject2.transform.parent = Game.Instance.PooledRoofComponentsGarage;
-				m_SideBuildings.Add(componentInChildren2);
+				GameObject sideObject = (GameObject)UnityEngine.Object.Instantiate(sidePrefabs[i]);
+				SideBuildings sideBuildings = sideObject.GetComponentInChildren<SideBuildings>();
+				sideObject.SetActive(false);
+				sideObject.transform.parent = Game.Instance.PooledRoofComponentsGarage;
+				m_SideBuildings.Add(sideBuildings);
 			}
 		}
-		UnityEngine.Object[] array3 = Resources.LoadAll("Prefabs/RoofBricks");
-		for (int num = 0; num < array3.Length; num++)
+		UnityEngine.Object[] brickPrefabs = Resources.LoadAll("Prefabs/RoofBricks");
+		for (int i = 0; i < brickPrefabs.Length; i++)
 		{
-			GameObject gameObject3 = (GameObject)UnityEngine.Object.Instantiate(array3[num]);
+			GameObject brick = (GameObject)UnityEngine.Object.Instantiate(brickPrefabs[i]);
 			// Enough copies of each brick to span the right border, capped at 12, plus the
 			// template itself.
-			int num2 = (int)(Game.Instance.rightBorder / gameObject3.GetComponentInChildren<LevelBrick>().Length);
-			num2 = Math.Min(num2, 12);
-			for (int num3 = 0; num3 < num2; num3++)
+			int copies = (int)(Game.Instance.rightBorder / brick.GetComponentInChildren<LevelBrick>().Length);
+			copies = Math.Min(copies, 12);
+			for (int copy = 0; copy < copies; copy++)
 			{
-				GameObject gameObject4 = (GameObject)UnityEngine.Object.Instantiate(gameObject3);
-				AddBrick(gameObject4);
+				AddBrick((GameObject)UnityEngine.Object.Instantiate(brick));
 			}
-			AddBrick(gameObject3);
+			AddBrick(brick);
 		}
 		m_DifficultySpawnRates.Init();
 	}
@@ -85,12 +84,12 @@ internal class LevelPieceFactory
 	/// </summary>
 	private void AddBrick(GameObject aBrick)
 	{
-		LevelBrick componentInChildren = aBrick.GetComponentInChildren<LevelBrick>();
-		if (!m_Bricks.ContainsKey(componentInChildren.Length))
+		LevelBrick brick = aBrick.GetComponentInChildren<LevelBrick>();
+		if (!m_Bricks.ContainsKey(brick.Length))
 		{
-			m_Bricks.Add(componentInChildren.Length, new List<LevelBrick>());
+			m_Bricks.Add(brick.Length, new List<LevelBrick>());
 		}
-		m_Bricks[componentInChildren.Length].Add(componentInChildren);
+		m_Bricks[brick.Length].Add(brick);
 		aBrick.transform.parent = Game.Instance.PooledRoofComponentsGarage;
 		aBrick.SetActive(false);
 	}
@@ -112,7 +111,7 @@ internal class LevelPieceFactory
 		RoofObjectPattern roofObjectPattern = m_PatternFactory.GetRoofObjectPattern(difficulty, -1f);
 		GapObjectPattern gapPattern = m_PatternFactory.GetGapPattern(difficulty);
 		BuildingFront aFront = null;
-		bool flag = true;
+		bool needsFront = true;
 		Vector3 aStartPos = Vector3.zero;
 		if (m_PreviousGap != null)
 		{
@@ -140,9 +139,9 @@ internal class LevelPieceFactory
 			// front, dropping 3 units per level, e.g. High to Low drops 6.
 			if (m_PreviousGap.Length == 0f)
 			{
-				if ((int)m_PreviousHeight >= (int)m_CurrentHeight)
+				if (m_PreviousHeight >= m_CurrentHeight)
 				{
-					flag = false;
+					needsFront = false;
 					aStartPos = ((m_PreviousHeight == m_CurrentHeight) ? Vector3.up * m_PreviousGap.transform.position.y : Vector3.up * (m_PreviousGap.transform.position.y - ((int)m_PreviousHeight - (int)m_CurrentHeight) * 3f));
 				}
 				else
@@ -156,10 +155,10 @@ internal class LevelPieceFactory
 		else
 		{
 			// The first piece after a reset has no front and starts at height 17.5.
-			flag = false;
+			needsFront = false;
 			aStartPos.y = 17.5f;
 		}
-		if (flag)
+		if (needsFront)
 		{
 			aFront = GetBuildingFront();
 		}
@@ -213,14 +212,14 @@ internal class LevelPieceFactory
 			BuildingFront buildingFront = m_Fronts[(int)m_CurrentHeight][i];
 			if (!buildingFront.gameObject.activeSelf)
 			{
-				Vector3 one = Vector3.one;
+				Vector3 scale = Vector3.one;
 				// Random mirror on z for variety; the scale is reset every time so earlier flips
 				// do not linger.
 				if (UnityEngine.Random.Range(0, 2) == 1)
 				{
-					one.z = -1f;
+					scale.z = -1f;
 				}
-				buildingFront.gameObject.transform.localScale = one;
+				buildingFront.gameObject.transform.localScale = scale;
 				return buildingFront;
 			}
 		}
@@ -229,7 +228,7 @@ internal class LevelPieceFactory
 
 	public void Reset()
 	{
-		m_PreviousHeight = (m_CurrentHeight = HeightTypes.Low);
+		m_PreviousHeight = m_CurrentHeight = HeightTypes.Low;
 		m_PreviousGap = null;
 	}
 

@@ -10,19 +10,17 @@ internal class ObjectGroup : MonoBehaviour
 
 	public void Activate()
 	{
-		float num = UnityEngine.Random.Range(0f, 100f);
-		if (num <= ChanceOfSpawnInPercent)
+		if (UnityEngine.Random.Range(0f, 100f) <= ChanceOfSpawnInPercent)
 		{
 			// Randomize always applies; other actions apply half the time.
-			bool flag = SpawnAction == ObjectGroupSpawnAction.RandomizeObjectsTracks || UnityEngine.Random.Range(0f, 2f) > 1f;
+			bool applyAction = SpawnAction == ObjectGroupSpawnAction.RandomizeObjectsTracks || UnityEngine.Random.Range(0f, 2f) > 1f;
 			// One track is picked for the whole group so that its objects stay together.
-			int num2 = UnityEngine.Random.Range(0, 3);
-			RoofObject[] componentsInChildren = base.GetComponentsInChildren<RoofObject>();
-			RoofObject roofObject = null;
-			for (int i = 0; i < componentsInChildren.Length; i++)
+			int track = UnityEngine.Random.Range(0, 3);
+			RoofObject[] roofObjects = GetComponentsInChildren<RoofObject>();
+			for (int i = 0; i < roofObjects.Length; i++)
 			{
-				roofObject = componentsInChildren[i];
-				if (flag)
+				RoofObject roofObject = roofObjects[i];
+				if (applyAction)
 				{
 					if (SpawnAction == ObjectGroupSpawnAction.InvertObjectsTracks)
 					{
@@ -30,7 +28,7 @@ internal class ObjectGroup : MonoBehaviour
 					}
 					else if (SpawnAction == ObjectGroupSpawnAction.RandomizeObjectsTracks)
 					{
-						roofObject.MoveToTrack(num2);
+						roofObject.MoveToTrack(track);
 					}
 				}
 				roofObject.Restart();
@@ -38,11 +36,10 @@ internal class ObjectGroup : MonoBehaviour
 		}
 		else
 		{
-			NestedPrefabMonoBehaviour[] componentsInChildren2 = base.GetComponentsInChildren<NestedPrefabMonoBehaviour>(true);
-			NestedPrefabMonoBehaviour nestedPrefabMonoBehaviour = null;
-			for (int j = 0; j < componentsInChildren2.Length; j++)
+			NestedPrefabMonoBehaviour[] nestedPrefabs = GetComponentsInChildren<NestedPrefabMonoBehaviour>(true);
+			for (int i = 0; i < nestedPrefabs.Length; i++)
 			{
-				nestedPrefabMonoBehaviour = componentsInChildren2[j];
+				NestedPrefabMonoBehaviour nestedPrefabMonoBehaviour = nestedPrefabs[i];
 				if (!nestedPrefabMonoBehaviour.UnderOther)
 				{
 					nestedPrefabMonoBehaviour.transform.parent = null;

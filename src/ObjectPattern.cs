@@ -16,73 +16,71 @@ public abstract class ObjectPattern : MonoBehaviour
 
 	public void Init()
 	{
-		NestedPrefabMonoBehaviour[] componentsInChildren = base.gameObject.GetComponentsInChildren<NestedPrefabMonoBehaviour>(true);
+		NestedPrefabMonoBehaviour[] nestedPrefabs = gameObject.GetComponentsInChildren<NestedPrefabMonoBehaviour>(true);
 		// Runs backwards, and children of another nested prefab are skipped because their parent's
 		// prefab recreates them.
-		for (int num = componentsInChildren.Length - 1; num >= 0; num--)
+		for (int i = nestedPrefabs.Length - 1; i >= 0; i--)
 		{
-			if (componentsInChildren[num].transform.parent != null && componentsInChildren[num].transform.parent.gameObject.GetComponent<NestedPrefabMonoBehaviour>() != null)
+			if (nestedPrefabs[i].transform.parent != null && nestedPrefabs[i].transform.parent.gameObject.GetComponent<NestedPrefabMonoBehaviour>() != null)
 			{
 				continue;
 			}
-			string text = componentsInChildren[num].name + "(Clone)";
+			string identifier = nestedPrefabs[i].name + "(Clone)";
 			// Objects without a resource path are recorded but not pooled here, so they depend on
 			// the pool already holding their identifier.
-			if (!componentsInChildren[num].resourcesPath.Equals(string.Empty) && ObjectPool.Instance.ShouldPoolObject(text))
+			if (!nestedPrefabs[i].resourcesPath.Equals(string.Empty) && ObjectPool.Instance.ShouldPoolObject(identifier))
 			{
-				GameObject gameObject = null;
+				GameObject instance = null;
 				try
 				{
-					gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(componentsInChildren[num].resourcesPath));
+					instance = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(nestedPrefabs[i].resourcesPath));
 				}
 				catch (ArgumentException)
 				{
 					continue;
 				}
-				ObjectPool.Instance.PoolObject(gameObject, text, gameObject.GetComponentInChildren<NestedPrefabMonoBehaviour>().NumToPool);
+				ObjectPool.Instance.PoolObject(instance, identifier, instance.GetComponentInChildren<NestedPrefabMonoBehaviour>().NumToPool);
 			}
-			PooledObject item = new PooledObject(text, componentsInChildren[num].transform.localPosition, componentsInChildren[num].transform.rotation, componentsInChildren[num].transform.parent);
-			m_PooledObjects.Add(item);
+			m_PooledObjects.Add(new PooledObject(identifier, nestedPrefabs[i].transform.localPosition, nestedPrefabs[i].transform.rotation, nestedPrefabs[i].transform.parent));
 			// Detached before destruction so that the pattern's hierarchy no longer lists it
 			// during this frame.
-			componentsInChildren[num].transform.parent = null;
-			Helper.DestroyAllChildren(componentsInChildren[num].transform);
-			UnityEngine.Object.Destroy(componentsInChildren[num]);
-			UnityEngine.Object.DestroyObject(componentsInChildren[num].gameObject);
+			nestedPrefabs[i].transform.parent = null;
+			Helper.DestroyAllChildren(nestedPrefabs[i].transform);
+			UnityEngine.Object.Destroy(nestedPrefabs[i]);
+			UnityEngine.Object.DestroyObject(nestedPrefabs[i].gameObject);
 		}
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	public void Activate()
 	{
 		for (int i = 0; i < m_PooledObjects.Count; i++)
 		{
-			GameObject gameObject = null;
+			GameObject instance = null;
 			try
 			{
-				gameObject = ObjectPool.Instance.GetObject(m_PooledObjects[i].Identifier);
+				instance = ObjectPool.Instance.GetObject(m_PooledObjects[i].Identifier);
 			}
 			catch (MissingReferenceException ex)
 			{
-				UnityEngine.Debug.LogError(ex.Message + " identie " + m_PooledObjects[i].Identifier + " name " + base.name);
+				UnityEngine.Debug.LogError(ex.Message + " identie " + m_PooledObjects[i].Identifier + " name " + name);
 			}
 			// Objects the pool cannot supply are skipped, which leaves that spot empty.
-			if (!(gameObject == null))
+			if (instance != null)
 			{
-				gameObject.transform.parent = m_PooledObjects[i].ParentTransform;
-				gameObject.transform.localPosition = m_PooledObjects[i].Position;
-				gameObject.transform.rotation = m_PooledObjects[i].Rotation;
+				instance.transform.parent = m_PooledObjects[i].ParentTransform;
+				instance.transform.localPosition = m_PooledObjects[i].Position;
+				instance.transform.rotation = m_PooledObjects[i].Rotation;
 			}
 		}
 	}
 
 	public void Deactivate()
 	{
-		NestedPrefabMonoBehaviour[] componentsInChildren = base.gameObject.GetComponentsInChildren<NestedPrefabMonoBehaviour>(true);
-		NestedPrefabMonoBehaviour nestedPrefabMonoBehaviour = null;
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		NestedPrefabMonoBehaviour[] nestedPrefabs = gameObject.GetComponentsInChildren<NestedPrefabMonoBehaviour>(true);
+		for (int i = 0; i < nestedPrefabs.Length; i++)
 		{
-			nestedPrefabMonoBehaviour = componentsInChildren[i];
+			NestedPrefabMonoBehaviour nestedPrefabMonoBehaviour = nestedPrefabs[i];
 			// Objects nested under another stay attached and leave with their parent.
 			if (!nestedPrefabMonoBehaviour.UnderOther)
 			{
