@@ -184,9 +184,7 @@ public class MainCameraBehaviour : MonoBehaviour
 			}
 			else
 			{
-				Color col;
-				col = new Color();
-				col = m_Flasher.renderer.material.color;
+				Color col = m_Flasher.renderer.material.color;
 				
 			    float a,b;
 				// First half fades in: with aDuration 1 and maxAlpha 1, at flashTime 0.75 a is

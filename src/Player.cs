@@ -920,7 +920,7 @@ public class Player : MonoBehaviour, ISubject
 				new Ray(m_Position + Vector3.up * 1.6f, Vector3.down), 
 				0.31f, 
 				Game.Instance.GameConstants.MinDistanceOverGroundRequiredForPiledriving + 1.9f, // It hits some crap around 1.5f, therefore add 1.9f to be safe.
-				(int) m_PlatformLayerMask))
+				m_PlatformLayerMask))
 			{
 				return;
 			}
@@ -1173,7 +1173,7 @@ public class Player : MonoBehaviour, ISubject
 				if (!IsGrounded())
 				{
 					RaycastHit hit;
-					if (Physics.Raycast(new Ray(m_Position + Vector3.up * 2.0f, Vector3.down), out hit, 100.0f, (int) m_PlatformLayerMask))
+					if (Physics.Raycast(new Ray(m_Position + Vector3.up * 2.0f, Vector3.down), out hit, 100.0f, m_PlatformLayerMask))
 					{
 						m_CrashFallingLandAt = hit.point.y;
 					}
@@ -1351,7 +1351,7 @@ public class Player : MonoBehaviour, ISubject
         m_DeathCountDown = 2.5f;
 
         RaycastHit hit;
-		if (Physics.Raycast(new Ray(m_Position + Vector3.up * 2.0f + Vector3.left * 0.5f, Vector3.down), out hit, 100.0f, (int) m_PlatformLayerMask))
+		if (Physics.Raycast(new Ray(m_Position + Vector3.up * 2.0f + Vector3.left * 0.5f, Vector3.down), out hit, 100.0f, m_PlatformLayerMask))
 		{
 			m_CrashFallingLandAt = hit.point.y;
 		}
@@ -1374,7 +1374,7 @@ public class Player : MonoBehaviour, ISubject
 	{
 		return Physics.Raycast(new Ray(m_Position + Vector3.up * 2.0f + a_Offset, Vector3.down),
 			100.0f,
-			(int) m_PlatformLayerMask);
+			m_PlatformLayerMask);
 	}
 	
 	public void ChangeTrack(int indexChange)
@@ -1613,7 +1613,7 @@ public class Player : MonoBehaviour, ISubject
 	{
 		get
 		{
-			return base.audio; 
+			return audio; 
 		}
 	}
 	
