@@ -204,7 +204,7 @@ public class NGUI_CharacterSelectMenu : MonoBehaviour
             Vector3 from = img.cachedTransform.position;
             // The picture springs in from 600 units left to a spot 70 units right of where it was,
             // or 5 for index 2.
-            rd_TweenPosition.Begin(img.gameObject, 0.25f, from + new Vector3(distance, 0, 0), from + new Vector3((index != 2) ? 70 : 5, 0, 0), rd_UITweener.TweenMethod.Spring);
+            rd_TweenPosition.Begin(img.gameObject, 0.25f, from + new Vector3(distance, 0, 0), from + new Vector3(index == 2 ? 5 : 70, 0, 0), rd_UITweener.TweenMethod.Spring);
         }
         m_CharacterPresentations[index].SetActive(true);
         if (!m_Unlocked[index].GetAsBool())
@@ -336,12 +336,12 @@ public class NGUI_CharacterSelectMenu : MonoBehaviour
 	//called in Update
 	private void UpdateScaleWildth()
 	{
-		float f1 = (float)Screen.height / Screen.width; 
+		float fAspect = (float)Screen.height / Screen.width; 
 		Vector3 vScale = m_Panel.transform.localScale;
 		// Stretches the panel horizontally by the reference ratio over the screen's height/width.
-		// Example: on a 1024x768 screen f1 is 0.75, so x becomes 1.42578125 / 0.75, about 1.90. On
+		// Example: on a 1024x768 screen fAspect is 0.75, so x becomes 1.42578125 / 0.75, about 1.90. On
 		// a screen whose height/width equals the reference ratio, x is 1.
-		vScale.x = m_fReferenceRatio / f1;									
+		vScale.x = m_fReferenceRatio / fAspect;									
 		m_Panel.transform.localScale = vScale;
 	}
 	

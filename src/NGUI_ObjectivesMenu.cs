@@ -33,22 +33,22 @@ public class NGUI_ObjectivesMenu : MonoBehaviour
 		/// CurrentReward works as a state code here. -2 is red, dimmed, with no next-step text. -1
 		/// shows value/goal progress. Any other value is shown as fully completed.
 		/// </summary>
-		public void SetEntry(AchievementHandler.ObjectivesGUIAchievementData anAchievementType)
+		public void SetEntry(AchievementHandler.ObjectivesGUIAchievementData anAchievement)
 		{
 			// The label is re-enabled first because a previous -2 state may have hidden it.
 			m_NextStepLabel.enabled = true;
 			
-			if(anAchievementType.CurrentReward == -2)
+			if(anAchievement.CurrentReward == -2)
 			{
 				m_CupSprite.color = Color.red;
 				m_CupSprite.alpha = 0.75f;
 				m_NextStepLabel.enabled = false;
 			}
-			else if(anAchievementType.CurrentReward == -1)
+			else if(anAchievement.CurrentReward == -1)
 			{
 				m_CupSprite.alpha = 1.0f;
 				m_CupSprite.color = Color.white;
-				m_NextStepLabel.text = "Next: " + anAchievementType.CurrentValue + "/" + anAchievementType.CurrentGoal; 
+				m_NextStepLabel.text = "Next: " + anAchievement.CurrentValue + "/" + anAchievement.CurrentGoal; 
 			}
 			else
 			{
@@ -58,7 +58,7 @@ public class NGUI_ObjectivesMenu : MonoBehaviour
 			}
 			
 			m_AchievementTitle.shrinkToFit = false;
-			m_AchievementTitle.text = anAchievementType.CompletedDescription;
+			m_AchievementTitle.text = anAchievement.CompletedDescription;
 			
 			m_Root.SetActive(true);
 		}
@@ -222,8 +222,8 @@ public class NGUI_ObjectivesMenu : MonoBehaviour
 		string score = m_HighScore.ToString();
 		// The score is left-padded with zeros to 13 characters. 4521 becomes 0000000004521. Scores
 		// of 13 or more digits get no padding.
-		int scoreLength = 13 - score.Length;
-		for(int i = 0; i < scoreLength; ++i)
+		int paddingLength = 13 - score.Length;
+		for(int i = 0; i < paddingLength; ++i)
 			m_HighScoreLabel.text += "0";
 		
 		m_HighScoreLabel.text += score;
@@ -263,11 +263,11 @@ public class NGUI_ObjectivesMenu : MonoBehaviour
 		}
 		
 		// The posted checkmarks are cleared so the next open starts unmarked.
-		UISprite checkSprite1 = NGUI_Utility.FindWidgetIncludeInactive<UISprite>("Check", m_FacebookButton.gameObject);
-		checkSprite1.gameObject.SetActive(false);
+		UISprite facebookCheckSprite = NGUI_Utility.FindWidgetIncludeInactive<UISprite>("Check", m_FacebookButton.gameObject);
+		facebookCheckSprite.gameObject.SetActive(false);
 		
-		UISprite checkSprite2 = NGUI_Utility.FindWidgetIncludeInactive<UISprite>("Check", m_TwitterButton.gameObject);
-		checkSprite2.gameObject.SetActive(false);
+		UISprite twitterCheckSprite = NGUI_Utility.FindWidgetIncludeInactive<UISprite>("Check", m_TwitterButton.gameObject);
+		twitterCheckSprite.gameObject.SetActive(false);
 	}
 	
 	void Update()
@@ -281,10 +281,10 @@ public class NGUI_ObjectivesMenu : MonoBehaviour
 	
 	void UpdateScaleWildth()
 	{
-		float widthToHeight = (float)Screen.height / (float)Screen.width;
+		float heightToWidth = (float)Screen.height / Screen.width;
 		
 		Vector3 scale = m_Panel.transform.localScale;
-		scale.x = m_fReferenceRatio / widthToHeight;
+		scale.x = m_fReferenceRatio / heightToWidth;
 		m_Panel.transform.localScale = scale;
 	}
 

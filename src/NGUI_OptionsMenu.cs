@@ -82,7 +82,7 @@ public class NGUI_OptionsMenu : MonoBehaviour
 	
 	private void UpdateScaleWildth()
 	{
-		float fOrgialRatio = (float)Screen.height/(float)Screen.width;
+		float fOrgialRatio = (float)Screen.height/Screen.width;
 		
 		Vector3 vecCurScale = m_Panel.transform.localScale;
 		// Width factor is base times the reference over height/width. At 1920x1080, 1.333/0.5625 ≈

@@ -193,8 +193,8 @@ public class NGUI_UpgradeMenu : MonoBehaviour, IGUIAchievementObserver
     
 	void UpdateScaleWildth()
 	{
-		float fHeight = (float)Screen.height;    
-		float fWidth = (float)Screen.width;                                                 
+		float fHeight = Screen.height;    
+		float fWidth = Screen.width;                                                 
 		// Example: a 1136x640 screen gives an aspect of 1.775, so x scale is 1.4257812 / 1.775,
 		// about 0.80.
 		float fAspect = fHeight / fWidth;                                                
@@ -244,22 +244,22 @@ public class NGUI_UpgradeMenu : MonoBehaviour, IGUIAchievementObserver
 		// more members than there are panels.
 		for (int i = 0; i < Enum.GetNames(typeof(UpgradeTypes)).Length; i++)
 		{
-            Upgrade currentUpgrade = Game.Instance.AvailableUpgrades.GetNextUpgrade((UpgradeTypes)i);
+            Upgrade nextUpgrade = Game.Instance.AvailableUpgrades.GetNextUpgrade((UpgradeTypes)i);
 			// Level shown on the panel comes from the saved active index, not from the next
 			// upgrade.
 			int skillLevel = SavedStuff.Instance.GetActiveIndex((UpgradeTypes)i);
 
             // A null next upgrade means no further level exists for this skill.
-            if (currentUpgrade == null)
+            if (nextUpgrade == null)
             {
-                SetSkillPanelState(m_SkillPanels[i], SkillPanelState.MAXED_OUT, currentUpgrade, skillLevel);
+                SetSkillPanelState(m_SkillPanels[i], SkillPanelState.MAXED_OUT, nextUpgrade, skillLevel);
             }
             else
             {
                 // Affordability compares against saved money, which is already reduced after a
                 // purchase, not the animated counter.
-                bool canAfford = currentUpgrade.Cost <= SavedStuff.Instance.AvailableMoney;
-                SetSkillPanelState(m_SkillPanels[i], canAfford ? SkillPanelState.UPGRADABLE : SkillPanelState.LOCKED, currentUpgrade, skillLevel);
+                bool canAfford = nextUpgrade.Cost <= SavedStuff.Instance.AvailableMoney;
+                SetSkillPanelState(m_SkillPanels[i], canAfford ? SkillPanelState.UPGRADABLE : SkillPanelState.LOCKED, nextUpgrade, skillLevel);
             }
         }
     }

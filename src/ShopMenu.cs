@@ -232,10 +232,10 @@ public class NGUI_ShopMenu : MonoBehaviour
 	
 	void UpdateScaleWildth()
 	{
-		float widthToHeight = (float)Screen.height / (float)Screen.width;
+		float heightToWidth = (float)Screen.height / Screen.width;
 		
 		Vector3 scale = m_Panel.transform.localScale;
-		scale.x = m_fReferenceRatio / widthToHeight;
+		scale.x = m_fReferenceRatio / heightToWidth;
 		m_Panel.transform.localScale = scale;
 	}
 	
