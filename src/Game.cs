@@ -615,26 +615,26 @@ public class Game : MonoBehaviour, IGameGUIObserver, IObserver, ISubject
         }
         if (Input.GetKeyUp(KeyCode.D))
         {
-            Upgrade a = AvailableUpgrades.GetNextUpgrade(UpgradeTypes.DASH);
-            if (a != null)
+            Upgrade upgrade = AvailableUpgrades.GetNextUpgrade(UpgradeTypes.DASH);
+            if (upgrade != null)
             {
-                a.TryBuy();
+                upgrade.TryBuy();
             }
         }
         if (Input.GetKeyUp(KeyCode.K))
         {
-            Upgrade b = AvailableUpgrades.GetNextUpgrade(UpgradeTypes.KITE);
-            if (b != null)
+            Upgrade upgrade = AvailableUpgrades.GetNextUpgrade(UpgradeTypes.KITE);
+            if (upgrade != null)
             {
-                b.TryBuy();
+                upgrade.TryBuy();
             }
         }
         if (Input.GetKeyUp(KeyCode.S))
         {
-            Upgrade c = AvailableUpgrades.GetNextUpgrade(UpgradeTypes.SMASH);
-            if (c != null)
+            Upgrade upgrade = AvailableUpgrades.GetNextUpgrade(UpgradeTypes.SMASH);
+            if (upgrade != null)
             {
-                c.TryBuy();
+                upgrade.TryBuy();
             }
         }
     }

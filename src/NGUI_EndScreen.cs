@@ -11,7 +11,7 @@ public class NGUI_EndScreen : MonoBehaviour, IGUIAchievementObserver, IGUIObject
 	public UIRoot m_Root;
 	private GameObject m_EndScreenPanel;
 	private UITexture m_Background;
-	private NGUI_EndScreen.ObjectivePanel[] m_ObjectivePanels = new NGUI_EndScreen.ObjectivePanel[3];
+	private ObjectivePanel[] m_ObjectivePanels = new ObjectivePanel[3];
 	private GameObject m_ResultPanel;
 	private UILabel m_DistanceLabel;
 	private UILabel m_RupexLabel;
@@ -97,9 +97,9 @@ public class NGUI_EndScreen : MonoBehaviour, IGUIAchievementObserver, IGUIObject
 		m_HighScoreBar = NGUI_Utility.FindWidgetIncludeInactive<UISprite>("HighScoreBar", m_ResultPanel);
 
 		m_ObjectivesPanel = NGUI_Utility.FindChildObjectIncludeInactive(m_Root.gameObject, "ObjectivesPanel");
-		m_ObjectivePanels[0] = new NGUI_EndScreen.ObjectivePanel(m_ObjectivesPanel, "ObjectivePanel_1");
-		m_ObjectivePanels[1] = new NGUI_EndScreen.ObjectivePanel(m_ObjectivesPanel, "ObjectivePanel_2");
-		m_ObjectivePanels[2] = new NGUI_EndScreen.ObjectivePanel(m_ObjectivesPanel, "ObjectivePanel_3");
+		m_ObjectivePanels[0] = new ObjectivePanel(m_ObjectivesPanel, "ObjectivePanel_1");
+		m_ObjectivePanels[1] = new ObjectivePanel(m_ObjectivesPanel, "ObjectivePanel_2");
+		m_ObjectivePanels[2] = new ObjectivePanel(m_ObjectivesPanel, "ObjectivePanel_3");
 
 		m_ObjectivePanels[0].SetRootPosition(new Vector3(210.0f, 100.0f, 0.0f));
 		m_ObjectivePanels[1].SetRootPosition(new Vector3(210.0f, -100.0f, 0.0f));
@@ -543,8 +543,8 @@ public class NGUI_EndScreen : MonoBehaviour, IGUIAchievementObserver, IGUIObject
 	{
 		// The sound plays as the reward label begins to fade. The achievement panel must carry an
 		// AudioSource with a clip set.
-		AudioSource m_audio = m_AchievementPanel.GetComponent<AudioSource>();
-		m_audio.PlayOneShot(m_audio.clip);
+		AudioSource audioSource = m_AchievementPanel.GetComponent<AudioSource>();
+		audioSource.PlayOneShot(audioSource.clip);
 
 		rd_TweenColor tween = rd_TweenColor.Begin(m_RewardLabel.gameObject, tweeningMoney ? 1.0f : 1.25f, new Color(m_RewardLabel.color.r, m_RewardLabel.color.g, m_RewardLabel.color.b, 0.0f), TweenMethod.CircEaseInOut, 0.0f);
 
@@ -687,8 +687,8 @@ public class NGUI_EndScreen : MonoBehaviour, IGUIAchievementObserver, IGUIObject
 		private void TweenReward(GameObject a_Sender)
 		{
 			// The panel root must carry an AudioSource with a clip set.
-			AudioSource m_audio = m_Root.GetComponent<AudioSource>();
-			m_audio.PlayOneShot(m_audio.clip);
+			AudioSource audioSource = m_Root.GetComponent<AudioSource>();
+			audioSource.PlayOneShot(audioSource.clip);
 			m_RewardLabel.gameObject.transform.localScale = new Vector3(0.01f, 0.01f, 1.0f);
 			m_RewardLabel.alpha = 1.0f;
 			m_RewardLabel.gameObject.SetActive(true);

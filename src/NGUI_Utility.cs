@@ -37,7 +37,7 @@ public class NGUI_Utility
     {
         // A missing object is logged and gives null.
         GameObject gameObject = FindGameObject(a_GameObjectName);
-        T t = gameObject == null ? null : (T)gameObject.GetComponent<T>();
+        T t = gameObject == null ? null : gameObject.GetComponent<T>();
         if (t == null)
         {
             Debug.Log("Could not find Widget of type " + typeof(T) + " in GameObject " + a_GameObjectName);
@@ -50,7 +50,7 @@ public class NGUI_Utility
     {
         // A missing child gives null, which the widget check logs.
         GameObject child = FindChildObjectIncludeInactive(a_Parent, a_GameObjectName);
-        T t = child == null ? null : (T)child.GetComponent<T>();
+        T t = child == null ? null : child.GetComponent<T>();
         if (t == null)
         {
             Debug.Log("Could not find Widget of type " + typeof(T) + " in GameObject " + a_GameObjectName + " child to " + a_Parent.name);
@@ -61,9 +61,7 @@ public class NGUI_Utility
 
     public static T[] FindWidgetsIncludeInactive<T>(GameObject a_Parent) where T : MonoBehaviour
     {
-        T[] t = (T[])a_Parent.GetComponentsInChildren<T>(true);
-
-        return t;
+        return a_Parent.GetComponentsInChildren<T>(true);
     }
 
     public static object GetUserData(GameObject a_GameObject)

@@ -12,9 +12,9 @@ public class UIFingerGestureBypasser : MonoBehaviour
 		Ray newRay = NGUICamera.ScreenPointToRay(position);
 
 		// True means nothing on layer 16 was hit, so the touch is left to the gestures.
-		bool didHitPhysicsObject = !(Physics.Raycast(newRay,Mathf.Infinity,1<<16));
+		bool missedInterface = !(Physics.Raycast(newRay,Mathf.Infinity,1<<16));
 
-		return didHitPhysicsObject;
+		return missedInterface;
 	}
 	void Start()
 	{
