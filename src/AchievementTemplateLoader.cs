@@ -21,9 +21,9 @@ public class AchievementTemplateLoader
 		// The asset must exist under Resources as a TextAsset, or templateRaw is null here.
 		TextAsset templateRaw = Resources.Load("Data/Achievements/Achievements") as TextAsset;
 		
-		Stream engineStream = new MemoryStream(templateRaw.bytes); 
+		Stream csvStream = new MemoryStream(templateRaw.bytes); 
 		
-		StreamReader streamReader = new StreamReader(engineStream); 
+		StreamReader streamReader = new StreamReader(csvStream); 
 		
 		// true: the first CSV row is read as the column header.
 		CsvReader csv = new CsvReader(streamReader, true);

@@ -119,16 +119,16 @@ public class ObjectiveHandler : IObjectivesGUIObserver, ISubject
       if (objectiveIDs.Length < 3)
       {
          // Slots are filled in order, so each draw excludes types already placed in earlier slots.
-         string nextTemplate = GetRandomObjective();
-         ObjectiveTemplate template = ObjectiveTemplateLoader.GetTemplate(nextTemplate);
+         string nextTemplateID = GetRandomObjective();
+         ObjectiveTemplate template = ObjectiveTemplateLoader.GetTemplate(nextTemplateID);
          m_CurrentObjectives[0] = template.Instantiate();
 
-         nextTemplate = GetRandomObjective();
-         template = ObjectiveTemplateLoader.GetTemplate(nextTemplate);
+         nextTemplateID = GetRandomObjective();
+         template = ObjectiveTemplateLoader.GetTemplate(nextTemplateID);
          m_CurrentObjectives[1] = template.Instantiate();
 
-         nextTemplate = GetRandomObjective();
-         template = ObjectiveTemplateLoader.GetTemplate(nextTemplate);
+         nextTemplateID = GetRandomObjective();
+         template = ObjectiveTemplateLoader.GetTemplate(nextTemplateID);
          m_CurrentObjectives[2] = template.Instantiate();
 
          SaveCurrentObjectives(true);

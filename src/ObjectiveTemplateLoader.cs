@@ -22,9 +22,9 @@ public class ObjectiveTemplateLoader
         TextAsset _CSVText = Resources.Load("Data/Objectives/Objectives") as TextAsset;
         Stream _CSVStream = new MemoryStream(_CSVText.bytes);
 
-        CsvReader _SettingsReader = new CsvReader(new StreamReader(_CSVStream), true);
+        CsvReader _CSVReader = new CsvReader(new StreamReader(_CSVStream), true);
         DataTable _Table = new DataTable();
-        _Table.Load(_SettingsReader);
+        _Table.Load(_CSVReader);
 
         // Rows are added in file order, which decides which template wins when ids repeat.
         for (int i = 0; i < _Table.Rows.Count; i++)
