@@ -64,16 +64,16 @@ internal class LevelPieceFactory
 		UnityEngine.Object[] brickPrefabs = Resources.LoadAll("Prefabs/RoofBricks");
 		for (int i = 0; i < brickPrefabs.Length; i++)
 		{
-			GameObject brick = (GameObject)UnityEngine.Object.Instantiate(brickPrefabs[i]);
+			GameObject brickObject = (GameObject)UnityEngine.Object.Instantiate(brickPrefabs[i]);
 			// Enough copies of each brick to span the right border, capped at 12, plus the
 			// template itself.
-			int copies = (int)(Game.Instance.rightBorder / brick.GetComponentInChildren<LevelBrick>().Length);
+			int copies = (int)(Game.Instance.rightBorder / brickObject.GetComponentInChildren<LevelBrick>().Length);
 			copies = Math.Min(copies, 12);
 			for (int copy = 0; copy < copies; copy++)
 			{
-				AddBrick((GameObject)UnityEngine.Object.Instantiate(brick));
+				AddBrick((GameObject)UnityEngine.Object.Instantiate(brickObject));
 			}
-			AddBrick(brick);
+			AddBrick(brickObject);
 		}
 		m_DifficultySpawnRates.Init();
 	}
