@@ -97,7 +97,8 @@ public class ObjectiveTemplate
             }
         }
         
-        // The running total starts from the first operand, a number or a_Value.
+        // The running total starts from the first operand, a number or a_Value. A formula with no
+        // operator is that operand alone; "250" returns 250 whatever a_Value is.
         _ReturnRewardValue = _Operands[0];
         // Evaluation runs strictly left to right with no precedence: "x+2*3" with a_Value 4 gives
         // (4+2)*3 = 18, not 10.
@@ -118,13 +119,6 @@ public class ObjectiveTemplate
             {
                 _ReturnRewardValue -= _Operands[i];
             }
-        }
-        
-        // A formula with no operator is a constant, or a_Value if it does not parse; "250" returns
-        // 250 whatever a_Value is.
-        if (_Operands.Count == 1)
-        {
-            _ReturnRewardValue = _Operands[0];
         }
         
         return _ReturnRewardValue;
